@@ -23,7 +23,7 @@ namespace RALROVO.InventorySystem.BLL
 
         public static CUser GetUserInfo(string username, string password)
         {
-            var info = new CUser();
+            var info = ValidateUserLogin(username, password) ? GetUser(CUserInfo.GUID) : null;
             return info;
         }
         #endregion
@@ -83,7 +83,7 @@ namespace RALROVO.InventorySystem.BLL
             string xml = ConvertToXml(user);
             // The acting user's ID is sent with the XML so the data layer can attribute the
             // change.
-            bool result = DAUser.SaveUser(xml, CLoggedInUser.UserID);
+            bool result = DAUser.SaveUser(xml, CUserInfo.GUID);
             return result;
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using RALROVO.InventorySystem.TableMapping;
-using Util;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using Microsoft.Practices.EnterpriseLibrary.Data;

@@ -35,9 +35,9 @@ namespace RALROVO.InventorySystem.DAL
                     string strConnString = "";
                     XmlDocument xmldoc = new XmlDocument();
                     xmldoc.Load(xmlFile);
-                    // Only "esglocal" reads the RALROVOLocal node. Every other name, including
-                    // the default "RALROVOLocal", reads RALROVOLive.
-                    if (connToFetch == "esglocal")
+                    // "ralrovolocal" reads the RALROVOLocal node. Every other name reads
+                    // RALROVOLive.
+                    if (connToFetch == "ralrovolocal")
                     {
                         // A missing node or a missing "value" attribute throws here and is
                         // rethrown by the catch below.

@@ -52,7 +52,7 @@ namespace RALROVO.InventorySystem.DAL
             {
                 Database database = GetDbContext("RALROVOLocal");
                 string storedProcedure = "GetUserList";
-                object[] paramValues = { null };
+                object[] paramValues = { param };
                 dtUserList = database.ExecuteDataSet(storedProcedure, paramValues).Tables[0];
             }
             catch (Exception)

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RALROVO.Server;
-using RALROVO.InventorySystem.Server.DBMapping;
-using RALROVO.InventorySystem.Server.Functions;
-using RALROVO.InventorySystem.Server.DataTierConnection;
 
 namespace RALROVO.InventorySystem.TableMapping
 {

@@ -1,8 +1,4 @@
 using System;
-using RALROVO.Server;
-using RALROVO.InventorySystem.Server.DBMapping;
-using RALROVO.InventorySystem.Server.Functions;
-using RALROVO.InventorySystem.Server.DataTierConnection;
 using RALROVO.InventorySystem.TableMapping;
 
 

@@ -1,13 +1,6 @@
 using System;
 using System.Collections.Generic;
-using RALROVO.Server;
-using RALROVO.InventorySystem.Server.DBMapping;
-using RALROVO.InventorySystem.Server.Functions;
-using RALROVO.InventorySystem.Server.DataTierConnection;
 using RALROVO.InventorySystem.TableMapping;
-using RALROVO.InventorySystem.Server.EventDataArgs;
-using RALROVO.Utilities.DataConversion;
-using RALROVO.Utilities.LogHelper;
 
 namespace RALROVO.InventorySystem.TableMapping
 {
