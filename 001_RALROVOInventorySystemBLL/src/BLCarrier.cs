@@ -25,7 +25,8 @@ namespace RALROVO.InventorySystem.BLL
                 {
                     Index = row.Field<Int32>("Index"),
                     GUID = !row.Field<Guid?>("GUID").HasValue ? Guid.Empty : row.Field<Guid?>("GUID").Value,
-                    CarrierName = row.Field<string>("Description")
+                    CarrierName = row.Field<string>("Description"),
+                    IsActive = row.Field<Boolean>("IsActive")
                 }).ToList();
 
                 return lstCarrier;

@@ -31,8 +31,7 @@ namespace RALROVO.InventorySystem.BLL
                     string GreenRainCode = Convert.ToString(row["RainCodeDescription"]);
                     string TypeName = Convert.ToString(row["TypeName"]);
                     double QuantityAtHand = Convert.ToDouble(row["QtyAtHand"]);
-                    // SalePrice is read here but never assigned to the item, so a non-numeric
-                    // UnitPrice still throws at this point.
+                    // A non-numeric UnitPrice throws at this point.
                     double SalePrice = Convert.ToDouble(row["UnitPrice"]);
                     var prodSku = new CProductSku();
                     // new Guid throws FormatException on a non-empty string that is not a GUID,
@@ -46,6 +45,7 @@ namespace RALROVO.InventorySystem.BLL
                     prodSku.SkuGUID = !string.IsNullOrEmpty(SkuGUIDString) ? new Guid(SkuGUIDString) : Guid.Empty;
                     prodSku.SkuName = SkuName;
                     prodSku.QuantityAtHand = QuantityAtHand;
+                    prodSku.UnitPrice = SalePrice;
                     productskulist.Add(prodSku);
                 }
             }

@@ -12,13 +12,14 @@ namespace RALROVO.InventorySystem.BLL {
         public static List<CTaxScheme> GetTaxSchemeList() {
             DataTable dtList = DATaxScheme.GetTaxSchemeList();
             if (dtList.Rows.Count > 0) {
-                // Each row becomes one scheme; a null GUID column maps to Guid.Empty, while Index
+                // Each row becomes one scheme; a null GUID column maps to Guid.Empty, while Index, IsActive
                 // and TaxSchemePercentage must be non-null or Field<T> throws.
                 var list = (from row in dtList.AsEnumerable() select new CTaxScheme {
                                 Index             = row.Field<int>("Index"),
                                 GUID              = row.Field<Guid?>("GUID") == null ? Guid.Empty : row.Field<Guid>("GUID"),
                                 TaxingSchemeName  = row.Field<string>("Description"),
-                                PrimaryTaxRate    = row.Field<decimal>("TaxSchemePercentage")
+                                PrimaryTaxRate    = row.Field<decimal>("TaxSchemePercentage"),
+                                IsActive          = row.Field<bool>("IsActive")
                             }).ToList();
                 return list;
             }
