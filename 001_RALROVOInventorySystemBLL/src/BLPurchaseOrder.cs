@@ -153,8 +153,8 @@ namespace RALROVO.InventorySystem.BLL
         {
             List<TableMapping.CPurchaseOrder> list = new List<TableMapping.CPurchaseOrder>();
 
-            // The paramXml argument is not passed on here, so every order is always loaded.
-            DataSet dsReturn = DAPurchaseOrder.GetPurchaseOrderList(null);
+            // The paramXml filter is passed on; null loads every order.
+            DataSet dsReturn = DAPurchaseOrder.GetPurchaseOrderList(paramXml);
             // ToTable with distinct set to true keeps one row per GUID, so an order whose header
             // appears twice is still mapped once.
             DataTable dtUnique = dsReturn.Tables[0].AsDataView().ToTable(true, "GUID");                 //Filter Unique rows of PurchaseOrderHeader

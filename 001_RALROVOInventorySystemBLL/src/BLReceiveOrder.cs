@@ -36,8 +36,6 @@ namespace RALROVO.InventorySystem.BLL
                         foreach (DataRow dr in dt1.Rows)
                         {
                             string strGuid = Convert.ToString(dr["GUID"]);
-                            // The purchase-order key is read but never copied into the returned
-                            // object.
                             string strPoGuid = Convert.ToString(dr["PurchaseOrderHeaderGUID"]);
                             string docNumber = Convert.ToString(dr["DocumentNumber"]);
                             bool isFullyReceived = Convert.ToBoolean(dr["IsFullyReceived"]);
@@ -48,6 +46,7 @@ namespace RALROVO.InventorySystem.BLL
                             bool isDeleted = Convert.ToBoolean(dr["IsDeleted"]);
 
                             receiveOrder.GUID = string.IsNullOrEmpty(strGuid) == false ? new Guid(strGuid) : Guid.Empty;
+                            receiveOrder.PurchaseOrder.GUID = string.IsNullOrEmpty(strPoGuid) == false ? new Guid(strPoGuid) : Guid.Empty;
                             receiveOrder.IsActive = isActive;
                             receiveOrder.IsDeleted = isDeleted;
                             receiveOrder.DocumentNumber = docNumber;
@@ -119,8 +118,7 @@ namespace RALROVO.InventorySystem.BLL
             attribute_.Value = Convert.ToString(receiveOrder.GUID);
             nodeHead.Attributes.Append(attribute_);
             attribute_ = xmlDoc.CreateAttribute("PurchaseOrderGUID");
-            // PurchaseOrder must be set before saving; GetReceiveOrder never fills it, so a loaded
-            // receipt needs it assigned first.
+            // PurchaseOrder must be set before saving; GetReceiveOrder fills its GUID.
             attribute_.Value = Convert.ToString(receiveOrder.PurchaseOrder.GUID);
             nodeHead.Attributes.Append(attribute_);
             attribute_ = xmlDoc.CreateAttribute("IsActive");

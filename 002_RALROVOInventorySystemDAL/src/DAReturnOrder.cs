@@ -16,7 +16,7 @@ namespace RALROVO.InventorySystem.DAL
         }
 
         /// <summary>
-        /// Description: Save Receive Order
+        /// Description: Save Return Order
         /// Date : 06 Nov 2010
         /// </summary>
         /// <param name="docXml"></param>
@@ -37,7 +37,7 @@ namespace RALROVO.InventorySystem.DAL
                     using (DbCommand cmd = conn.CreateCommand())
                     {
                         cmd.CommandType = CommandType.StoredProcedure;
-                        cmd.CommandText = "SaveReceiveOrder";
+                        cmd.CommandText = "SaveReturnOrder";
                         DbParameterCollection dbParameterCollection = cmd.Parameters;
                         DbParameter xmlDoc = cmd.CreateParameter();
                         xmlDoc.ParameterName = "@xmlDoc";

@@ -63,10 +63,6 @@ namespace RALROVO.InventorySystem.TableMapping
         #endregion
         #region Constructor and Destructor
         
-        /// <summary>
-        /// ReturnOrderDetailRowList is not created here and stays null until assigned, so lines
-        /// cannot be added to a new instance directly.
-        /// </summary>
         public CReturnOrder()
         {
             GUID = Guid.Empty;
@@ -74,6 +70,7 @@ namespace RALROVO.InventorySystem.TableMapping
             IsActive = true;
             IsDeleted = false;
             ReturnDate = DateTime.MinValue;
+            ReturnOrderDetailRowList = new List<Detail>();
         }
 
         #endregion
