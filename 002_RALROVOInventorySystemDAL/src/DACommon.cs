@@ -1005,18 +1005,18 @@ namespace RALROVO.InventorySystem.DAL
         public static DataSet getAllSyncCandidateRecords(bool isLocalToLive, Guid UserGUID)
         {
             Database db;
-            if (isLocalToLive == false)
+            if (isLocalToLive == true)
             {
                 db = DAHelper.GetDbContext("RALROVOLocal");
-                // Here isLocalToLive is always false, because this branch is only reached in that
-                // case. The procedure on the local side therefore only ever sees the false value.
+                // The records are read from the source side: local to live reads the local
+                // database, so the procedure on the local side only ever sees the true value.
                 return db.ExecuteDataSet("sp_getAllSyncCandidateRecords", isLocalToLive, UserGUID);
             }
             else
             {
                 db = DAHelper.GetDbContext("RALROVOLive");
-                // Here isLocalToLive is always true, so the live-side procedure only ever sees the
-                // true value.
+                // Live to local reads the live database, so the live-side procedure only ever sees
+                // the false value.
                 return db.ExecuteDataSet("sp_getAllSyncCandidateRecords", isLocalToLive, UserGUID);
             }
         }
