@@ -56,7 +56,6 @@ BEGIN
     DECLARE vUser CHAR(36) DEFAULT NULLIF(ExtractValue(strXML, '/Sale/@UserGUID'), '');
     DECLARE vBranch CHAR(36) DEFAULT NULLIF(ExtractValue(strXML, '/Sale/@BranchGUID'), '');
     DECLARE vCredit CHAR(36) DEFAULT NULLIF(ExtractValue(strXML, '/Sale/@CreditCustomerGUID'), '');
-    DECLARE vLock VARCHAR(100) DEFAULT CONCAT(DATABASE(), '.BillNumber');
     DECLARE n INT DEFAULT ExtractValue(strXML, 'count(/Sale/Item)');
     DECLARE m INT DEFAULT ExtractValue(strXML, 'count(/Sale/Payment)');
     DECLARE i INT DEFAULT 1;
@@ -68,14 +67,13 @@ BEGIN
     DECLARE vSubTotal DECIMAL(18,2);
     DECLARE vTotal DECIMAL(18,2);
     DECLARE vPaid DECIMAL(18,2);
-    DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN ROLLBACK; DO RELEASE_LOCK(vLock); RESIGNAL; END;
+    DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN ROLLBACK; RESIGNAL; END;
     IF n = 0 THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'A sale needs at least one item.';
     END IF;
     IF NOT EXISTS (SELECT 1 FROM Branch WHERE GUID = vBranch) THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Unknown branch.';
     END IF;
-    DO GET_LOCK(vLock, 10);
     START TRANSACTION;
     IF vBill = '' THEN
         SET vBill = NextBillNumber();
@@ -134,7 +132,6 @@ BEGIN
               WHERE SaleMasterGUID = vGuid AND PaymentMethodGUID <> '33000000-0000-0000-0000-000000000004') p;
     END IF;
     COMMIT;
-    DO RELEASE_LOCK(vLock);
     SELECT * FROM SaleMaster WHERE GUID = vGuid;
 END //
 

@@ -96,15 +96,13 @@ BEGIN
     DECLARE vBill VARCHAR(50);
     DECLARE vNumber VARCHAR(50);
     DECLARE vTotal DECIMAL(18,2);
-    DECLARE vLock VARCHAR(100) DEFAULT CONCAT(DATABASE(), '.RefundNumber');
-    DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN ROLLBACK; DO RELEASE_LOCK(vLock); RESIGNAL; END;
+    DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN ROLLBACK; RESIGNAL; END;
     SELECT GUID, BillNumber, COALESCE(vBranch, BranchGUID) INTO vSale, vBill, vBranch FROM SaleMaster
     WHERE BillNumber = ExtractValue(strRefund, '/Refund/@BillNumber') AND IsActive = 1 AND IsCancelled = 0
     ORDER BY `Index` DESC LIMIT 1;
     IF vSale IS NULL THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Bill not found.';
     END IF;
-    DO GET_LOCK(vLock, 10);
     START TRANSACTION;
     SELECT CAST(COALESCE(MAX(CAST(RefundNumber AS UNSIGNED)), 0) + 1 AS CHAR) INTO vNumber
     FROM SaleRefund WHERE RefundNumber REGEXP '^[0-9]+$';
@@ -113,7 +111,6 @@ BEGIN
     CALL BillItemsBack(strRefund, vSale, vGuid, vNumber, 'Refund', 'Refund', vBranch, vUser, vTotal);
     UPDATE SaleRefund SET TotalAmount = vTotal WHERE GUID = vGuid;
     COMMIT;
-    DO RELEASE_LOCK(vLock);
     SELECT * FROM SaleRefund WHERE GUID = vGuid;
     SELECT * FROM SaleRefundDetail WHERE SaleRefundGUID = vGuid ORDER BY `Index`;
 END //
@@ -205,15 +202,13 @@ BEGIN
     DECLARE vBill VARCHAR(50);
     DECLARE vNumber VARCHAR(50);
     DECLARE vTotal DECIMAL(18,2);
-    DECLARE vLock VARCHAR(100) DEFAULT CONCAT(DATABASE(), '.VoucherNumber');
-    DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN ROLLBACK; DO RELEASE_LOCK(vLock); RESIGNAL; END;
+    DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN ROLLBACK; RESIGNAL; END;
     SELECT GUID, BillNumber, COALESCE(vBranch, BranchGUID) INTO vSale, vBill, vBranch FROM SaleMaster
     WHERE BillNumber = ExtractValue(strVoucher, '/Voucher/@BillNumber') AND IsActive = 1 AND IsCancelled = 0
     ORDER BY `Index` DESC LIMIT 1;
     IF vSale IS NULL THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Bill not found.';
     END IF;
-    DO GET_LOCK(vLock, 10);
     START TRANSACTION;
     SELECT CAST(COALESCE(MAX(CAST(VoucherNumber AS UNSIGNED)), 0) + 1 AS CHAR) INTO vNumber
     FROM Voucher WHERE VoucherNumber REGEXP '^[0-9]+$';
@@ -223,7 +218,6 @@ BEGIN
     CALL BillItemsBack(strVoucher, vSale, vGuid, vNumber, 'Voucher', 'Exchange', vBranch, vUser, vTotal);
     UPDATE Voucher SET Amount = vTotal, Balance = vTotal WHERE GUID = vGuid;
     COMMIT;
-    DO RELEASE_LOCK(vLock);
     SELECT * FROM Voucher WHERE GUID = vGuid;
     SELECT * FROM VoucherDetail WHERE VoucherGUID = vGuid ORDER BY `Index`;
 END //
