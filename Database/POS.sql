@@ -42,13 +42,15 @@ END //
 --   <Sale BillNumber="" UserGUID="" BranchGUID="" TerminalNo="" CustomerGUID="" CreditCustomerGUID=""
 --         SubTotal="" Discount="" TotalAmount="" AmountPaid="">
 --     <Item ProductSKUGUID="" Quantity="" UnitPrice="" Discount=""/>…
---     <Payment PaymentMethodGUID="" Amount="" ReferenceNumber=""/>…
+--     <Payment PaymentMethodGUID="" Amount="" ReferenceNumber="" VoucherGUID=""/>…
 --   </Sale>
 -- An empty BillNumber takes the next one; a bill number in use is refused. Empty amounts are worked
 -- out from the lines (SubTotal = sum of lines, TotalAmount = SubTotal - Discount). The quantities
 -- leave stock at BranchGUID ('Sale' movement); the sale joins the user's open cash register; a
 -- CreditCustomerGUID adds a CreditCustomer_Bills row (Amount = TotalAmount, PaidAmount = what was
--- paid by methods other than Credit). Result: the SaleMaster row.
+-- paid by methods other than Credit). A Voucher payment spends its amount from the voucher named by
+-- VoucherGUID (refused unless active, not redeemed and its Balance covers it); at Balance 0 the
+-- voucher is redeemed by this sale. Result: the SaleMaster row.
 CREATE OR REPLACE PROCEDURE sp_RegisterSale(IN strXML TEXT)
 BEGIN
     DECLARE vGuid CHAR(36) DEFAULT UUID();
@@ -67,6 +69,7 @@ BEGIN
     DECLARE vSubTotal DECIMAL(18,2);
     DECLARE vTotal DECIMAL(18,2);
     DECLARE vPaid DECIMAL(18,2);
+    DECLARE vVoucher CHAR(36);
     DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN ROLLBACK; RESIGNAL; END;
     IF n = 0 THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'A sale needs at least one item.';
@@ -107,10 +110,20 @@ BEGIN
     END WHILE;
     SET i = 1;
     WHILE i <= m DO
-        INSERT INTO SalePaymentDetails (SaleMasterGUID, PaymentMethodGUID, Amount, ReferenceNumber, CreatedBy)
-        VALUES (vGuid, ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@PaymentMethodGUID')),
-                COALESCE(NULLIF(ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@Amount')), ''), 0),
-                NULLIF(ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@ReferenceNumber')), ''), vUser);
+        SET vPaid = COALESCE(NULLIF(ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@Amount')), ''), 0);
+        SET vVoucher = NULL;
+        IF ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@PaymentMethodGUID')) = '33000000-0000-0000-0000-000000000005' THEN
+            SET vVoucher = ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@VoucherGUID'));
+            UPDATE Voucher SET IsRedeemed = (Balance = vPaid), RedeemedSaleMasterGUID = IF(Balance = vPaid, vGuid, NULL),
+                               Balance = Balance - vPaid, ModifiedBy = vUser, IsSynced = 0
+            WHERE GUID = vVoucher AND IsActive = 1 AND IsRedeemed = 0 AND Balance >= vPaid;
+            IF ROW_COUNT() = 0 THEN
+                SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The voucher cannot pay this amount.';
+            END IF;
+        END IF;
+        INSERT INTO SalePaymentDetails (SaleMasterGUID, PaymentMethodGUID, Amount, ReferenceNumber, VoucherGUID, CreatedBy)
+        VALUES (vGuid, ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@PaymentMethodGUID')), vPaid,
+                NULLIF(ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@ReferenceNumber')), ''), vVoucher, vUser);
         SET i = i + 1;
     END WHILE;
     SET vSubTotal = COALESCE(NULLIF(ExtractValue(strXML, '/Sale/@SubTotal'), ''),
@@ -135,9 +148,20 @@ BEGIN
     SELECT * FROM SaleMaster WHERE GUID = vGuid;
 END //
 
+-- Gives each voucher payment of a bill back to its voucher (Balance up, not redeemed).
+CREATE OR REPLACE PROCEDURE BillVouchersBack(IN pSale CHAR(36), IN pUser CHAR(36))
+BEGIN
+    UPDATE Voucher v
+    JOIN (SELECT VoucherGUID, SUM(Amount) AS Amount FROM SalePaymentDetails
+          WHERE SaleMasterGUID = pSale AND IsActive = 1 AND VoucherGUID IS NOT NULL GROUP BY VoucherGUID) p
+      ON p.VoucherGUID = v.GUID
+    SET v.Balance = v.Balance + p.Amount, v.IsRedeemed = 0, v.RedeemedSaleMasterGUID = NULL, v.ModifiedBy = pUser,
+        v.IsSynced = 0;
+END //
+
 -- One procedure for sp_deleteBill (POS: bill number, user, branch) and sp_DeleteBill (bills list:
--- the bill's GUID; user and branch NULL). Puts back in stock what is still out of the bill ('Cancel',
--- unless it was cancelled already) and marks the bill, its lines, payments and credit bill deleted
+-- the bill's GUID; user and branch NULL). Puts back in stock what is still out of the bill ('Cancel')
+-- and gives its voucher payments back, unless it was cancelled already, and marks the bill, its lines, payments and credit bill deleted
 -- (IsActive 0, so the deletion syncs). Result: the SaleMaster row.
 CREATE OR REPLACE PROCEDURE sp_DeleteBill(IN pBill VARCHAR(50), IN pUser CHAR(36), IN pBranch CHAR(36))
 BEGIN
@@ -153,6 +177,7 @@ BEGIN
     START TRANSACTION;
     IF vCancelled = 0 THEN
         CALL BillStockBack(vSale, pUser, 'Cancel');
+        CALL BillVouchersBack(vSale, pUser);
     END IF;
     UPDATE SaleDetail SET IsActive = 0, IsSynced = 0, ModifiedBy = pUser WHERE SaleMasterGUID = vSale;
     UPDATE SalePaymentDetails SET IsActive = 0, IsSynced = 0, ModifiedBy = pUser WHERE SaleMasterGUID = vSale;
@@ -410,15 +435,18 @@ BEGIN
 END //
 
 -- A register's day by payment method: PaymentMethodGUID, PaymentMethod, Bills, Amount (payments of
--- its bills not cancelled or deleted).
+-- its bills not cancelled or deleted; Cash less the change given, as getClosingAmtByGUID counts it).
 CREATE OR REPLACE PROCEDURE getEndOfDateShortReport(IN pOpening CHAR(36))
 BEGIN
     SELECT pm.GUID AS PaymentMethodGUID, pm.Description AS PaymentMethod,
-           CAST(COUNT(DISTINCT s.GUID) AS INT) AS Bills, SUM(p.Amount) AS Amount
-    FROM SaleMaster s
-    JOIN SalePaymentDetails p ON p.SaleMasterGUID = s.GUID AND p.IsActive = 1
-    JOIN PaymentMethod pm ON pm.GUID = p.PaymentMethodGUID
-    WHERE s.CashRegisterOpenCloseGUID = pOpening AND s.IsActive = 1 AND s.IsCancelled = 0
+           CAST(COUNT(*) AS INT) AS Bills, SUM(x.Amount) AS Amount
+    FROM (SELECT p.PaymentMethodGUID,
+                 SUM(p.Amount) - IF(p.PaymentMethodGUID = '33000000-0000-0000-0000-000000000001', s.ChangeAmount, 0) AS Amount
+          FROM SaleMaster s
+          JOIN SalePaymentDetails p ON p.SaleMasterGUID = s.GUID AND p.IsActive = 1
+          WHERE s.CashRegisterOpenCloseGUID = pOpening AND s.IsActive = 1 AND s.IsCancelled = 0
+          GROUP BY s.GUID, s.ChangeAmount, p.PaymentMethodGUID) x
+    JOIN PaymentMethod pm ON pm.GUID = x.PaymentMethodGUID
     GROUP BY pm.GUID, pm.Description, pm.`Index`
     ORDER BY pm.`Index`;
 END //

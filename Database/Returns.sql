@@ -146,7 +146,8 @@ BEGIN
 END //
 
 -- Cancels a bill by number: what is still out of it goes back in stock ('Cancel'); the bill stays
--- listed with IsCancelled 1 and its credit bill is dropped. Result: the SaleMaster row.
+-- listed with IsCancelled 1, its credit bill is dropped and its voucher payments go back to their
+-- vouchers. Result: the SaleMaster row.
 CREATE OR REPLACE PROCEDURE sp_CancelBill(IN pBill VARCHAR(50))
 BEGIN
     DECLARE vSale CHAR(36);
@@ -158,6 +159,7 @@ BEGIN
     END IF;
     START TRANSACTION;
     CALL BillStockBack(vSale, (SELECT UserGUID FROM SaleMaster WHERE GUID = vSale), 'Cancel');
+    CALL BillVouchersBack(vSale, (SELECT UserGUID FROM SaleMaster WHERE GUID = vSale));
     UPDATE CreditCustomer_Bills SET IsActive = 0, IsSynced = 0 WHERE SaleMasterGUID = vSale;
     UPDATE SaleMaster SET IsCancelled = 1, IsSynced = 0 WHERE GUID = vSale;
     COMMIT;

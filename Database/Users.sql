@@ -23,12 +23,16 @@ END //
 
 -- userXml: <Root><User Username GUID Password FirstName LastName Phone Email AddressLine1
 -- AddressLine2 Remarks/></Root>. Updates the user with that GUID, or adds one when the GUID is new
--- (in the acting user's branch). UserGUID is the acting user.
+-- (in the acting user's branch, with a UserCode as sp_InsertUser gives). A user name that another
+-- user holds is refused. UserGUID is the acting user.
 CREATE OR REPLACE PROCEDURE SaveUser(IN userXml TEXT, IN UserGUID CHAR(36))
 BEGIN
     DECLARE vGuid CHAR(36) DEFAULT ExtractValue(userXml, '/Root/User/@GUID');
     IF vGuid = '' OR vGuid = '00000000-0000-0000-0000-000000000000' THEN
         SET vGuid = UUID();
+    END IF;
+    IF EXISTS (SELECT 1 FROM `User` WHERE Username = ExtractValue(userXml, '/Root/User/@Username') AND GUID <> vGuid) THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The user name is taken.';
     END IF;
     INSERT INTO `User` (GUID, Username, Password, FirstName, LastName, Phone, Email, AddressLine1,
                         AddressLine2, Remarks, BranchID, CreatedBy)
@@ -45,6 +49,7 @@ BEGIN
         LastName = VALUES(LastName), Phone = VALUES(Phone), Email = VALUES(Email),
         AddressLine1 = VALUES(AddressLine1), AddressLine2 = VALUES(AddressLine2),
         Remarks = VALUES(Remarks), ModifiedBy = UserGUID, IsSynced = 0;
+    UPDATE `User` SET UserCode = LPAD(`Index`, 4, '0') WHERE GUID = vGuid AND UserCode IS NULL;
 END //
 
 CREATE OR REPLACE PROCEDURE sp_AuthenticateUser(IN userName VARCHAR(100), IN password VARCHAR(100))

@@ -13,6 +13,7 @@ namespace RALROVO.InventorySystem.Tests
     {
         public static readonly Guid Cash = new Guid("33000000-0000-0000-0000-000000000001");
         public static readonly Guid CreditCard = new Guid("33000000-0000-0000-0000-000000000002");
+        public static readonly Guid VoucherMethod = new Guid("33000000-0000-0000-0000-000000000005");
 
         /// <summary>
         /// Sells one line of product.ProductSKUGUIDs[0] (its UnitPrice 10) paid in cash, at
@@ -220,6 +221,30 @@ namespace RALROVO.InventorySystem.Tests
             Assert.Contains(voucherGUID, Guids(BLPOS.SearchVoucherAutoFill()));
             Assert.Equal(voucherGUID, Assert.Single(Guids(BLReturn.GetAllVouchers(DateTime.Today, DateTime.Today, voucher.Field<string>("VoucherNumber")))));
 
+            // Paying with the voucher spends it; a bill cancelled or deleted gives the amount back.
+            Func<decimal?> balance = () => BLPOS.SearchVoucherAutoFill().Tables[0].Rows.Cast<DataRow>()
+                .Where(r => r.Field<Guid>("GUID") == voucherGUID).Select(r => (decimal?)r.Field<decimal>("Balance")).SingleOrDefault();
+            Func<decimal, decimal, string> payWithVoucher = (quantity, fromVoucher) =>
+            {
+                XElement byVoucher = Payment(VoucherMethod, fromVoucher);
+                byVoucher.Add(new XAttribute("VoucherGUID", voucherGUID));
+                string xml = SaleXml(null, new[] { Item(item, quantity, 10) }, new[] { byVoucher, Payment(Cash, quantity * 10 - fromVoucher) });
+                return BLPOS.RegisterSale(xml).Tables[0].Rows[0].Field<string>("BillNumber");
+            };
+            string partly = payWithVoucher(2, 15);
+            Assert.Equal(5m, balance());
+            Assert.Contains("voucher", Assert.ThrowsAny<Exception>(() => payWithVoucher(1, 6)).Message);
+            string fully = payWithVoucher(1, 5);
+            Assert.Null(balance());
+            Assert.ThrowsAny<Exception>(() => payWithVoucher(1, 1));
+            Assert.ThrowsAny<Exception>(() => BLReturn.DeleteVouchers(voucherGUID));
+            Assert.Equal(6m, TestData.Stock(item, CUserInfo.BranchGUID));
+            BLPOS.deleteBill(fully, CUserInfo.GUID, CUserInfo.BranchGUID);
+            Assert.Equal(5m, balance());
+            BLReturn.CancelBill(partly);
+            Assert.Equal(20m, balance());
+            Assert.Equal(9m, TestData.Stock(item, CUserInfo.BranchGUID));
+
             BLReturn.DeleteRefunds(refund.Field<Guid>("GUID"));
             Assert.Empty(Guids(BLReturn.GetAllRefunds(DateTime.Today, DateTime.Today, refund.Field<string>("RefundNumber"))));
             BLReturn.DeleteVouchers(voucherGUID);
@@ -253,19 +278,20 @@ namespace RALROVO.InventorySystem.Tests
             Assert.Equal(100.5m, BLPOS.getCashOpeningAmtByGUID(register).Tables[0].Rows[0].Field<decimal>("OpeningAmount"));
             Assert.Contains("open already", Assert.ThrowsAny<Exception>(() => BLPOS.InsertPOSOpeningEntry(opening)).Message);
 
-            NewSale(product, 2);
-            Assert.Equal(120.5m, BLPOS.getClosingAmt(user).Tables[0].Rows[0].Field<decimal>("ClosingAmount"));
-            Assert.Equal(120.5m, BLPOS.getClosingAmtByGUID(register).Tables[0].Rows[0].Field<decimal>("ClosingAmount"));
+            BLPOS.RegisterSale(SaleXml(null, new[] { Item(product.ProductSKUGUIDs[0], 2, 10) }, new[] { Payment(Cash, 50) }));
+            BLPOS.RegisterSale(SaleXml(null, new[] { Item(product.ProductSKUGUIDs[0], 1, 10) }, new[] { Payment(Cash, 5), Payment(CreditCard, 5) }));
+            Assert.Equal(125.5m, BLPOS.getClosingAmt(user).Tables[0].Rows[0].Field<decimal>("ClosingAmount"));
+            Assert.Equal(125.5m, BLPOS.getClosingAmtByGUID(register).Tables[0].Rows[0].Field<decimal>("ClosingAmount"));
             Assert.False(BLPOS.IsEODClosed(user));
 
-            BLPOS.updateEndOfDayForUser(user, "counted", 120.5, "T1", register);
+            BLPOS.updateEndOfDayForUser(user, "counted", 125.5, "T1", register);
             Assert.True(BLPOS.IsEODClosed(user));
             Assert.ThrowsAny<Exception>(() => BLPOS.updateEndOfDayForUser(user, "again", 1, "T1", register));
             DataRow day = BLPOS.getAllEODOfUser(user).Tables[0].Rows.Cast<DataRow>().Single();
-            Assert.Equal(120.5m, day.Field<decimal>("ClosingAmount"));
-            DataRow cash = BLPOS.getEndOfDateShortReport(register).Tables[0].Rows.Cast<DataRow>().Single();
-            Assert.Equal("Cash", cash.Field<string>("PaymentMethod"));
-            Assert.Equal(20m, cash.Field<decimal>("Amount"));
+            Assert.Equal(125.5m, day.Field<decimal>("ClosingAmount"));
+            var report = BLPOS.getEndOfDateShortReport(register).Tables[0].Rows.Cast<DataRow>();
+            Assert.Equal(new[] { "Cash 2 25.00", "Credit Card 1 5.00" },
+                report.Select(r => r.Field<string>("PaymentMethod") + " " + r["Bills"] + " " + r.Field<decimal>("Amount")));
         }
     }
 }

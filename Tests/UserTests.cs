@@ -69,6 +69,12 @@ namespace RALROVO.InventorySystem.Tests
             var user = new CUser { GUID = Guid.NewGuid(), Username = DatabaseFixture.NewName("saved"), Password = "pw" };
             Assert.True(BLUser.SaveUser(user));
             Assert.Equal(DatabaseFixture.MainBranch, BLUser.GetUser(user.GUID).BranchID);
+
+            var taken = new CUser { GUID = Guid.NewGuid(), Username = user.Username, Password = "other", FirstName = "Eve" };
+            Assert.False(BLUser.SaveUser(taken));
+            Assert.Null(BLUser.GetUser(taken.GUID));
+            Assert.True(BLUser.ValidateUserLogin(user.Username, "pw"));
+            Assert.False(string.IsNullOrEmpty(CUserInfo.UserCode));
         }
 
         [Fact]
