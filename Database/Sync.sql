@@ -4,7 +4,7 @@
 -- other side, which upserts the rows by GUID through SyncUpsert.
 DELIMITER //
 
--- Last sync date per key (the BLL passes a branch GUID, the DAL names it a user GUID).
+-- Last sync date per key (BLCommon keeps it for a user).
 CREATE OR REPLACE PROCEDURE sp_getLastSyncDate(IN userGUID CHAR(36))
 BEGIN
     SELECT SyncKey, LastSyncDate FROM SyncLog WHERE SyncKey = userGUID;
@@ -18,8 +18,8 @@ BEGIN
 END //
 
 -- Runs on the source side (the DAL opens local for isLocalToLive true, live for false) and returns
--- one result set per synced table: the rows changed after the key's last sync date in this
--- database, or all rows when none is kept. Result sets (Table, Table1 … Table58), in the order of
+-- one result set per synced table: the rows changed after the latest sync date kept in this
+-- database for the key (a branch) or for any user of that branch, or all rows when none is kept. Result sets (Table, Table1 … Table58), in the order of
 -- the Sync methods in BLCommon:
 --   Branch, Carrier, City, CompanyBrand, Country, CreditCustomer, Currency, Customer, Day,
 --   DiscountType, Feedback, FeedbackType, GreenRainCode, OrderStatus, PaymentDetail,
@@ -34,7 +34,8 @@ END //
 --   ReturnOrderHeader, ReturnOrderHeaderHistory, UserMenu.
 CREATE OR REPLACE PROCEDURE sp_getAllSyncCandidateRecords(IN isLocalToLive TINYINT(1), IN userGUID CHAR(36))
 BEGIN
-    DECLARE since DATETIME DEFAULT (SELECT LastSyncDate FROM SyncLog WHERE SyncKey = userGUID);
+    DECLARE since DATETIME DEFAULT (SELECT MAX(LastSyncDate) FROM SyncLog
+                                    WHERE SyncKey = userGUID OR SyncKey IN (SELECT GUID FROM `User` WHERE BranchID = userGUID));
     SELECT * FROM Branch WHERE since IS NULL OR COALESCE(ModifiedDate, CreatedDate) > since;
     SELECT * FROM Carrier WHERE since IS NULL OR COALESCE(ModifiedDate, CreatedDate) > since;
     SELECT * FROM City WHERE since IS NULL OR COALESCE(ModifiedDate, CreatedDate) > since;
@@ -103,19 +104,22 @@ END //
 -- text with &amp; &lt; &gt; &quot; &apos; decoded, numbers as written, true/false flags, ISO dates
 -- (the offset GetXml adds is dropped, the time kept as written), byte columns from base64. A column
 -- the row leaves out (GetXml leaves out DBNull) becomes NULL. The row with that GUID is inserted or
--- updated, marked synced, and keeps the source's ModifiedDate.
+-- updated, marked synced, and keeps the source's ModifiedDate; an existing row changed later than
+-- the incoming one (by COALESCE(ModifiedDate, CreatedDate)) stays as it is.
 CREATE OR REPLACE PROCEDURE SyncUpsert(IN tableName VARCHAR(64), IN xmlDoc LONGTEXT)
 BEGIN
     DECLARE i INT DEFAULT 1;
     DECLARE n INT DEFAULT COALESCE(ExtractValue(xmlDoc, 'count(/*/*)'), 0);
     DECLARE cols, vals, upd TEXT;
+    DECLARE newer TEXT DEFAULT 'COALESCE(`ModifiedDate`, `CreatedDate`) > COALESCE(VALUES(`ModifiedDate`), VALUES(`CreatedDate`))';
     -- Column names come from the schema. The statement reads the values from @syncXml at the row
-    -- path @syncRow (/*/*[i]/); {v} stands for the column's text in that row.
+    -- path @syncRow (/*/*[i]/); {v} stands for the column's text in that row. Each update keeps the
+    -- existing value where the existing row is newer.
     SELECT GROUP_CONCAT(CONCAT('`', c, '`') ORDER BY pos),
            GROUP_CONCAT(CONCAT('IF(ExtractValue(@syncXml, CONCAT(''count('', @syncRow, ''', c, ')'')) = 0, NULL, ',
                                REPLACE(tpl, '{v}', CONCAT('ExtractValue(@syncXml, CONCAT(@syncRow, ''', c, '''))')), ')')
                         ORDER BY pos SEPARATOR ', '),
-           GROUP_CONCAT(CONCAT('`', c, '` = VALUES(`', c, '`)') ORDER BY pos)
+           GROUP_CONCAT(CONCAT('`', c, '` = IF(', newer, ', `', c, '`, VALUES(`', c, '`))') ORDER BY pos)
     INTO cols, vals, upd
     FROM (SELECT COLUMN_NAME AS c, ORDINAL_POSITION AS pos,
                  CASE
@@ -133,7 +137,7 @@ BEGIN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Unknown sync table.';
     END IF;
     PREPARE syncRow FROM CONCAT('INSERT INTO `', tableName, '` (', cols, ', IsSynced) VALUES (', vals,
-                                ', 1) ON DUPLICATE KEY UPDATE ', upd, ', IsSynced = 1');
+                                ', 1) ON DUPLICATE KEY UPDATE ', upd, ', IsSynced = IF(', newer, ', IsSynced, 1)');
     SET @syncXml = xmlDoc;
     WHILE i <= n DO
         SET @syncRow = CONCAT('/*/*[', i, ']/');

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Xml.Linq;
 using MySqlConnector;
 using RALROVO.InventorySystem.BLL;
 using RALROVO.InventorySystem.TableMapping;
@@ -145,6 +146,45 @@ namespace RALROVO.InventorySystem.Tests
             DataTable currencies = Candidates(false, Guid.NewGuid(), "Currency");
             BLCommon.SyncCurrency(false, Xml(currencies, guid));
             Assert.Empty(Differences(Row(currencies, guid), Row(Select(DatabaseFixture.Local, "Currency", guid), guid)));
+        }
+
+        [Fact]
+        public void CandidatesOfABranchFollowTheSyncDateOfItsUsers()
+        {
+            DatabaseFixture.SignIn(MenuNames.POS);
+            TestProduct product = TestData.NewProduct(1);
+            TestData.SetStock(product.ProductSKUGUIDs[0], CUserInfo.BranchGUID, 5);
+            BLCommon.UpdateLastSyncDate(CUserInfo.GUID);
+            Thread.Sleep(1100);
+            Guid sale = PosTests.NewSale(product, 1).Field<Guid>("GUID");
+            Assert.Equal(sale, Assert.Single(Candidates(true, CUserInfo.BranchGUID, "SaleMaster").Rows.Cast<DataRow>()).Field<Guid>("GUID"));
+            Assert.Null(Row(Candidates(true, CUserInfo.BranchGUID, "Product"), product.ProductGUID));
+        }
+
+        [Fact]
+        public void APullKeepsNewerLocalChanges()
+        {
+            DatabaseFixture.SignIn();
+            string name = DatabaseFixture.NewName("branch");
+            Guid branch = BranchTests.NewBranch(name);
+            Action push = () => BLCommon.SyncBranch(true, Xml(Candidates(true, Guid.NewGuid(), "Branch"), branch));
+            Action pull = () => BLCommon.SyncBranch(false, Xml(Candidates(false, Guid.NewGuid(), "Branch"), branch));
+            Func<string> localName = () => BLBranch.GetBranchWithGuid(branch).Tables[0].Rows[0].Field<string>("BranchName");
+            push();
+
+            Thread.Sleep(1100);
+            BLBranch.UpdateBranch(new XElement("Branch", new XAttribute("GUID", branch), new XAttribute("BranchName", name + "-local"),
+                new XAttribute("BranchCode", "B1"), new XAttribute("Address", "1 Road"), new XAttribute("Phone", "555"),
+                new XAttribute("UserGUID", CUserInfo.GUID)).ToString());
+            pull();
+            Assert.Equal(name + "-local", localName());
+            push();
+            Assert.Equal(name + "-local", Row(Candidates(false, Guid.NewGuid(), "Branch"), branch)["BranchName"]);
+
+            DatabaseFixture.Scalar(DatabaseFixture.Live, "UPDATE Branch SET BranchName = @n, ModifiedDate = ModifiedDate + INTERVAL 1 SECOND WHERE GUID = @g",
+                ("@n", name + "-live"), ("@g", branch.ToString()));
+            pull();
+            Assert.Equal(name + "-live", localName());
         }
 
         [Fact]
