@@ -69,6 +69,7 @@ BEGIN
     DECLARE vSubTotal DECIMAL(18,2);
     DECLARE vTotal DECIMAL(18,2);
     DECLARE vPaid DECIMAL(18,2);
+    DECLARE vMethod CHAR(36);
     DECLARE vVoucher CHAR(36);
     DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN ROLLBACK; RESIGNAL; END;
     IF n = 0 THEN
@@ -111,8 +112,9 @@ BEGIN
     SET i = 1;
     WHILE i <= m DO
         SET vPaid = COALESCE(NULLIF(ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@Amount')), ''), 0);
+        SET vMethod = ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@PaymentMethodGUID'));
         SET vVoucher = NULL;
-        IF ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@PaymentMethodGUID')) = '33000000-0000-0000-0000-000000000005' THEN
+        IF vMethod = '33000000-0000-0000-0000-000000000005' THEN
             SET vVoucher = ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@VoucherGUID'));
             UPDATE Voucher SET IsRedeemed = (Balance = vPaid), RedeemedSaleMasterGUID = IF(Balance = vPaid, vGuid, NULL),
                                Balance = Balance - vPaid, ModifiedBy = vUser, IsSynced = 0
@@ -122,7 +124,7 @@ BEGIN
             END IF;
         END IF;
         INSERT INTO SalePaymentDetails (SaleMasterGUID, PaymentMethodGUID, Amount, ReferenceNumber, VoucherGUID, CreatedBy)
-        VALUES (vGuid, ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@PaymentMethodGUID')), vPaid,
+        VALUES (vGuid, vMethod, vPaid,
                 NULLIF(ExtractValue(strXML, CONCAT('/Sale/Payment[', i, ']/@ReferenceNumber')), ''), vVoucher, vUser);
         SET i = i + 1;
     END WHILE;
@@ -161,8 +163,8 @@ END //
 
 -- One procedure for sp_deleteBill (POS: bill number, user, branch) and sp_DeleteBill (bills list:
 -- the bill's GUID; user and branch NULL). Puts back in stock what is still out of the bill ('Cancel')
--- and gives its voucher payments back, unless it was cancelled already, and marks the bill, its lines, payments and credit bill deleted
--- (IsActive 0, so the deletion syncs). Result: the SaleMaster row.
+-- and gives its voucher payments back, unless it was cancelled already, and marks the bill, its
+-- lines, payments and credit bill deleted (IsActive 0, so the deletion syncs). Result: the SaleMaster row.
 CREATE OR REPLACE PROCEDURE sp_DeleteBill(IN pBill VARCHAR(50), IN pUser CHAR(36), IN pBranch CHAR(36))
 BEGIN
     DECLARE vSale CHAR(36);

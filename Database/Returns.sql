@@ -151,15 +151,16 @@ END //
 CREATE OR REPLACE PROCEDURE sp_CancelBill(IN pBill VARCHAR(50))
 BEGIN
     DECLARE vSale CHAR(36);
+    DECLARE vUser CHAR(36);
     DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN ROLLBACK; RESIGNAL; END;
-    SELECT GUID INTO vSale FROM SaleMaster WHERE BillNumber = pBill AND IsActive = 1 AND IsCancelled = 0
+    SELECT GUID, UserGUID INTO vSale, vUser FROM SaleMaster WHERE BillNumber = pBill AND IsActive = 1 AND IsCancelled = 0
     ORDER BY `Index` DESC LIMIT 1;
     IF vSale IS NULL THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'No bill with this number to cancel.';
     END IF;
     START TRANSACTION;
-    CALL BillStockBack(vSale, (SELECT UserGUID FROM SaleMaster WHERE GUID = vSale), 'Cancel');
-    CALL BillVouchersBack(vSale, (SELECT UserGUID FROM SaleMaster WHERE GUID = vSale));
+    CALL BillStockBack(vSale, vUser, 'Cancel');
+    CALL BillVouchersBack(vSale, vUser);
     UPDATE CreditCustomer_Bills SET IsActive = 0, IsSynced = 0 WHERE SaleMasterGUID = vSale;
     UPDATE SaleMaster SET IsCancelled = 1, IsSynced = 0 WHERE GUID = vSale;
     COMMIT;

@@ -19,8 +19,8 @@ END //
 
 -- Runs on the source side (the DAL opens local for isLocalToLive true, live for false) and returns
 -- one result set per synced table: the rows changed after the latest sync date kept in this
--- database for the key (a branch) or for any user of that branch, or all rows when none is kept. Result sets (Table, Table1 … Table58), in the order of
--- the Sync methods in BLCommon:
+-- database for the key (a branch) or for any user of that branch, or all rows when none is kept.
+-- Result sets (Table, Table1 … Table58), in the order of the Sync methods in BLCommon:
 --   Branch, Carrier, City, CompanyBrand, Country, CreditCustomer, Currency, Customer, Day,
 --   DiscountType, Feedback, FeedbackType, GreenRainCode, OrderStatus, PaymentDetail,
 --   PaymentDetailHistory, PaymentMaster, PaymentMasterHistory, PaymentMethod, PaymentTerm,
