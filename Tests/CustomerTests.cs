@@ -47,6 +47,16 @@ namespace RALROVO.InventorySystem.Tests
             Assert.Contains(customer.GUID, BLCustomer.LoadCreditCustomerList().Rows.Cast<DataRow>().Select(r => r.Field<Guid>("GUID")));
             Assert.DoesNotContain(customer.GUID, BLPOS.SearchCustomerAutoFill().Tables[0].Rows.Cast<DataRow>().Select(r => r.Field<Guid>("GUID")));
 
+            // No email or phone number: the customer is added and updated with empty ones.
+            updated.Email = updated.PhoneNumber = null;
+            updated.ModifiedBy = CUserInfo.GUID;
+            Assert.True(BLCustomer.UpdateCustomer(updated));
+            Assert.Equal("", BLCustomer.GetCustomer(customer.GUID).Email);
+            updated.CustomerName = DatabaseFixture.NewName("customer");
+            updated.CreditCustomerNo = DatabaseFixture.NewName("CC");
+            Guid other = BLCustomer.InsertCustomer(updated).Tables[0].Rows[0].Field<Guid>("GUID");
+            Assert.Equal("", BLCustomer.GetCustomer(other).PhoneNumber);
+
             loaded.GUID = Guid.NewGuid();
             Assert.False(BLCustomer.UpdateCustomer(loaded));
             Assert.Null(BLCustomer.GetCustomer(loaded.GUID));

@@ -42,6 +42,7 @@ namespace RALROVO.InventorySystem.Tests
             Assert.True(BLVendor.ActivateDeactivateVendor(loaded));
             Assert.True(BLVendor.GetVendor(guid.ToString()).IsActive);
 
+            Assert.Null(BLVendor.GetVendor(Guid.NewGuid().ToString()));
             Assert.False(BLVendor.SaveVendor(new CVendor { VendorName = "" }));
             Assert.False(BLVendor.ActivateDeactivateVendor(new CVendor { GUID = Guid.NewGuid() }));
         }

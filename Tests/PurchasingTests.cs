@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using RALROVO.InventorySystem.BLL;
 using RALROVO.InventorySystem.TableMapping;
@@ -128,7 +129,11 @@ namespace RALROVO.InventorySystem.Tests
             Guid po = SaveOrder(NewOrder(vendor, product));
             Guid[] skus = product.ProductSKUGUIDs;
 
-            Assert.True(BLReceiveOrder.SaveReceiveOrder(Receipt(po, product, 2, 0), out Guid receiptGuid, out string number));
+            // Saved on a machine that writes dates day first.
+            CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+            bool saved = BLReceiveOrder.SaveReceiveOrder(Receipt(po, product, 2, 0), out Guid receiptGuid, out string number);
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            Assert.True(saved);
             Assert.StartsWith("RC", number);
             Assert.Equal(2, Convert.ToDecimal(BLProducts.GetAllProductsForStock().Tables[0].Rows.Cast<DataRow>()
                 .Single(r => r.Field<Guid>("ProductSKUGUID") == skus[0])["QtyAtHand"]));

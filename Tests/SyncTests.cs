@@ -146,6 +146,13 @@ namespace RALROVO.InventorySystem.Tests
             DataTable currencies = Candidates(false, Guid.NewGuid(), "Currency");
             BLCommon.SyncCurrency(false, Xml(currencies, guid));
             Assert.Empty(Differences(Row(currencies, guid), Row(Select(DatabaseFixture.Local, "Currency", guid), guid)));
+
+            // An order pulled before its lines is listed without lines.
+            DataTable order = OneRow("PurchaseOrderHeader", guid, 1);
+            order.Rows[0]["IsDeleted"] = false;
+            BLCommon.SyncPurchaseOrderHeader(false, Xml(order, guid));
+            string filter = "<Filter VendorGUID=\"" + order.Rows[0]["VendorGUID"] + "\"/>";
+            Assert.Empty(Assert.Single(BLPurchaseOrder.GetPurchaseOrderList(filter)).DetailList);
         }
 
         [Fact]

@@ -78,10 +78,9 @@ namespace RALROVO.InventorySystem.BLL
             elem.SetAttribute("AddressLine2", user.AddressLine2);
             elem.SetAttribute("IsActive", user.IsActive.ToString());
             elem.SetAttribute("CreatedBy", user.CreatedBy.ToString());
-            // Email and PhoneNumber are read through ToString(), so a null value throws here
-            // instead of leaving the attribute empty.
-            elem.SetAttribute("Email", user.Email.ToString());
-            elem.SetAttribute("PhoneNumber", user.PhoneNumber.ToString());
+            // A null Email or PhoneNumber leaves the attribute empty.
+            elem.SetAttribute("Email", user.Email);
+            elem.SetAttribute("PhoneNumber", user.PhoneNumber);
 
             xmlDoc.DocumentElement.AppendChild(elem);
 
@@ -107,8 +106,8 @@ namespace RALROVO.InventorySystem.BLL
             elem.SetAttribute("AddressLine2", user.AddressLine2);
             elem.SetAttribute("IsActive", user.IsActive.ToString());
             elem.SetAttribute("ModifiedBy", user.ModifiedBy.ToString());
-            elem.SetAttribute("Email", user.Email.ToString());
-            elem.SetAttribute("PhoneNumber", user.PhoneNumber.ToString());
+            elem.SetAttribute("Email", user.Email);
+            elem.SetAttribute("PhoneNumber", user.PhoneNumber);
             elem.SetAttribute("CustomerGUID", user.GUID.ToString());
 
             xmlDoc.DocumentElement.AppendChild(elem);

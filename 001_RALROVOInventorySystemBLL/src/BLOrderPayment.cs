@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using RALROVO.InventorySystem.TableMapping;
 using RALROVO.InventorySystem.DAL;
@@ -165,9 +166,9 @@ namespace RALROVO.InventorySystem.BLL
                 detailNode.Attributes.Append(xAttrib);
                 
                 xAttrib = xDoc.CreateAttribute("PaymentDate");
-                // Only the date is kept, in the current culture's short form, so the time of day
+                // Only the date is kept, in the invariant culture's short form, so the time of day
                 // is lost.
-                xAttrib.Value = detail.PaymentDate.ToShortDateString();
+                xAttrib.Value = detail.PaymentDate.ToString("d", CultureInfo.InvariantCulture);
                 detailNode.Attributes.Append(xAttrib);
                 
                 xAttrib = xDoc.CreateAttribute("PaymentMethodGUID");

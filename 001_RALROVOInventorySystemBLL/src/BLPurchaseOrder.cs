@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
@@ -162,9 +163,10 @@ namespace RALROVO.InventorySystem.BLL
             foreach (DataRow row in dtUnique.Rows)
             {
                 // CopyToDataTable throws InvalidOperationException when Select finds no rows, so
-                // an order without detail lines fails the whole list.
+                // an order without detail lines gets an empty detail table.
                 DataTable dtHeadersByGUID = dsReturn.Tables[0].Select(string.Format("GUID = '{0}'", Convert.ToString(row["GUID"]))).CopyToDataTable();
-                DataTable dtDetailsByGUID = dsReturn.Tables[1].Select(string.Format("PurchaseOrderHeaderGUID = '{0}'", Convert.ToString(row["GUID"]))).CopyToDataTable();
+                DataRow[] detailRows = dsReturn.Tables[1].Select(string.Format("PurchaseOrderHeaderGUID = '{0}'", Convert.ToString(row["GUID"])));
+                DataTable dtDetailsByGUID = detailRows.Length > 0 ? detailRows.CopyToDataTable() : new DataTable();
 
                 DataSet dsPurchaseOrder = new DataSet();
                 // Adding the header table first keeps it at index 0, which is where
@@ -224,9 +226,9 @@ namespace RALROVO.InventorySystem.BLL
             attribute_.Value = purchaseOrder.OrderNumber;
             nodeHead.Attributes.Append(attribute_);
             attribute_ = xmlDoc.CreateAttribute("OrderDate");
-            // ToShortDateString uses the current culture, so the saved date text depends on the
-            // machine's regional settings; the time of day is dropped.
-            attribute_.Value = purchaseOrder.OrderDate.ToShortDateString();
+            // The short date of the invariant culture, whatever the machine's regional settings;
+            // the time of day is dropped.
+            attribute_.Value = purchaseOrder.OrderDate.ToString("d", CultureInfo.InvariantCulture);
             nodeHead.Attributes.Append(attribute_);
             attribute_ = xmlDoc.CreateAttribute("Status");
             // Status, PaymentTerm, Carrier and TaxScheme are dereferenced here, so each must be
@@ -273,7 +275,7 @@ namespace RALROVO.InventorySystem.BLL
             attribute_.Value = Convert.ToString(purchaseOrder.Freight);
             nodeDetail.Attributes.Append(attribute_);
             attribute_ = xmlDoc.CreateAttribute("ShipDate");
-            attribute_.Value = Convert.ToString(purchaseOrder.ShipDate.ToShortDateString());
+            attribute_.Value = Convert.ToString(purchaseOrder.ShipDate.ToString("d", CultureInfo.InvariantCulture));
             nodeDetail.Attributes.Append(attribute_);
             attribute_ = xmlDoc.CreateAttribute("TaxDisplay");
             attribute_.Value = Convert.ToString(purchaseOrder.TaxDisplay);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
@@ -163,12 +164,12 @@ namespace RALROVO.InventorySystem.BLL
                 attribute_detail.Value = Convert.ToString(detail.ReceivedQuantity);
                 nodeDetailRow.Attributes.Append(attribute_detail);
                 attribute_detail = xmlDoc.CreateAttribute("ReceiveDate");
-                // Dates are written with both date and time in the current culture, unlike the
+                // Dates are written with both date and time in the invariant culture, unlike the
                 // short-date format used for purchase orders.
-                attribute_detail.Value = Convert.ToString(detail.ReceiveDate);
+                attribute_detail.Value = Convert.ToString(detail.ReceiveDate, CultureInfo.InvariantCulture);
                 nodeDetailRow.Attributes.Append(attribute_detail);
                 attribute_detail = xmlDoc.CreateAttribute("ReceiveDateExp");
-                attribute_detail.Value = Convert.ToString(detail.ReceiveDateExp);
+                attribute_detail.Value = Convert.ToString(detail.ReceiveDateExp, CultureInfo.InvariantCulture);
                 nodeDetailRow.Attributes.Append(attribute_detail);
                 attribute_detail = xmlDoc.CreateAttribute("OrderQty");
                 attribute_detail.Value = Convert.ToString(detail.OrderedQuantity);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using RALROVO.InventorySystem.DAL;
@@ -51,8 +52,8 @@ namespace RALROVO.InventorySystem.BLL
             attribute_.Value = returnOrder.DocumentNumber;
             nodeHead.Attributes.Append(attribute_);
             attribute_ = xmlDoc.CreateAttribute("ReturnDate");
-            // Short date in the current culture; the time of day is dropped.
-            attribute_.Value = returnOrder.ReturnDate.ToShortDateString();
+            // Short date in the invariant culture; the time of day is dropped.
+            attribute_.Value = returnOrder.ReturnDate.ToString("d", CultureInfo.InvariantCulture);
             nodeHead.Attributes.Append(attribute_);
            
             root.AppendChild(nodeHead);

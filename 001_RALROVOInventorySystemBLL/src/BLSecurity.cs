@@ -1,3 +1,4 @@
+using System;
 using System.Security.Cryptography;
 
 namespace RALROVO.InventorySystem.BLL
@@ -7,6 +8,6 @@ namespace RALROVO.InventorySystem.BLL
     /// </summary>
     public static class BLSecurity
     {
-        public static string ValidationKey = "YOUR_VALIDATION_KEY";
+        public static string ValidationKey = Convert.ToBase64String(RandomNumberGenerator.GetBytes(32));
     }
 }

@@ -27,10 +27,9 @@ namespace RALROVO.InventorySystem.BLL {
         /// <returns></returns>
         public static CVendor GetVendor(string GUID) {
             DataTable dtList = DAVendor.GetVendor(GUID);
-            // GetVendorList returns null on no rows, so FirstOrDefault would throw
-            // NullReferenceException when no vendor matches.
+            // GetVendorList returns null on no rows, so no matching vendor gives null.
             List<CVendor> list = GetVendorList(dtList);
-            return list.FirstOrDefault();
+            return list == null ? null : list.FirstOrDefault();
         }
         /// <summary>
         /// Used to get Vendor from datarow
