@@ -53,9 +53,9 @@ namespace RALROVO.InventorySystem.Tests
             Assert.Equal(barcode, Assert.Single(Rows(BLProducts.GetSKUBarcode(p.SKUGUIDs[0], p.ProductGUID)))["Barcode"]);
             Assert.Empty(Rows(BLProducts.GetSKUBarcode(p.SKUGUIDs[1], p.ProductGUID)));
 
-            // An unknown product: the DAL swallows the error and returns an empty DataSet.
-            Assert.Empty(BLProducts.UpdateProduct(Xml("Product", new XAttribute("GUID", Guid.NewGuid()),
-                new XAttribute("ProductName", "x")), null).Tables);
+            // An unknown product: the procedure's error reaches the caller.
+            Assert.ThrowsAny<Exception>(() => BLProducts.UpdateProduct(Xml("Product", new XAttribute("GUID", Guid.NewGuid()),
+                new XAttribute("ProductName", "x")), null));
         }
 
         [Fact]

@@ -64,6 +64,9 @@ namespace RALROVO.InventorySystem.DAL
 
                         db_Connection.Open();
                         db_Command.ExecuteNonQuery();
+                        Exception = Convert.ToString(paraException.Value);
+                        if (string.IsNullOrEmpty(Exception) == false)
+                            throw new Exception(Exception);
 
                         // A DBNull output converts to an empty string, which maps to Guid.Empty
                         // rather than throwing in the Guid constructor.
@@ -80,8 +83,7 @@ namespace RALROVO.InventorySystem.DAL
             catch (Exception exp)
             {
                 
-                // The @Exception output is never read, so the procedure's error text is not
-                // surfaced.
+                // Error text in the @Exception output fails the save, as an error does.
                 docGuid = OrderGUID;
                 return false;
 

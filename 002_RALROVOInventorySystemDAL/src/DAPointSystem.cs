@@ -15,7 +15,7 @@ namespace RALROVO.InventorySystem.DAL
 
         #region InsertPointSystem
         /// <summary>
-        /// Errors are swallowed, so callers get an empty DataSet when the insert fails.
+        /// Errors reach the caller.
         /// </summary>
         public static DataSet InsertPoints(int EarnRule, int RedeemRule)
         {
@@ -28,6 +28,7 @@ namespace RALROVO.InventorySystem.DAL
             }
             catch (Exception sqlEr)
             {
+                throw;
             }
             return dsInsertPointSystem;
         }

@@ -68,12 +68,12 @@ namespace RALROVO.InventorySystem.DAL
             {
                 Database database = GetDbContext("RALROVOLocal");
                 string storedProcName = "sp_UpdateProduct";
-                // Update errors are swallowed too, so an empty result does not prove the update
-                // happened.
+                // Update errors reach the caller.
                 dsProductDetails = database.ExecuteDataSet(storedProcName, xmlUpdateProduct, m_byteArr);
             }
             catch (Exception sqlEr)
             {
+                throw;
             }
             return dsProductDetails;
         }

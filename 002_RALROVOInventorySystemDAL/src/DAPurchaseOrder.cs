@@ -62,9 +62,9 @@ namespace RALROVO.InventorySystem.DAL
                         guidParam.Value = guid;
                         dbParameterCollection.Add(guidParam);
 
-                        // The error text that comes back through @Exception is never read. A
-                        // failure reported only through this parameter still returns true.
+                        // Error text that comes back through @Exception fails the save.
                         DbParameter exceptionParam = cmd.CreateParameter();
+                        exceptionParam.Size = 4000;
                         exceptionParam.ParameterName = "@Exception";
                         exceptionParam.Direction = ParameterDirection.Output;
                         exceptionParam.Value = exception;
@@ -81,6 +81,9 @@ namespace RALROVO.InventorySystem.DAL
 
                         conn.Open();
                         cmd.ExecuteNonQuery();
+                        exception = Convert.ToString(exceptionParam.Value);
+                        if (String.IsNullOrEmpty(exception) == false)
+                            throw new Exception(exception);
                         // A DBNull or empty output gives Guid.Empty rather than an exception. A
                         // value that is not a valid GUID would throw, and the method would return
                         // false.

@@ -74,10 +74,10 @@ namespace RALROVO.InventorySystem.DAL
                         guidParam.Value = guid;
                         dbParameterCollection.Add(guidParam);
 
-                        // @Exception is sent but never read, so failures the procedure only
-                        // reports through it are not seen here.
+                        // Error text that comes back through @Exception fails the save.
                         DbParameter exceptionParam = cmd.CreateParameter();
                         exceptionParam.ParameterName = "@Exception";
+                        exceptionParam.Size = 4000;
                         exceptionParam.Direction = ParameterDirection.Output;
                         exceptionParam.Value = exception;
                         dbParameterCollection.Add(exceptionParam);
@@ -93,6 +93,9 @@ namespace RALROVO.InventorySystem.DAL
 
                         conn.Open();
                         cmd.ExecuteNonQuery();
+                        exception = Convert.ToString(exceptionParam.Value);
+                        if (String.IsNullOrEmpty(exception) == false)
+                            throw new Exception(exception);
                         // A DBNull or empty output gives Guid.Empty. Text that is not a GUID
                         // throws and is caught below.
                         guid = !String.IsNullOrEmpty(Convert.ToString(guidParam.Value)) ? new Guid(Convert.ToString(guidParam.Value)) : Guid.Empty;

@@ -55,24 +55,27 @@ namespace RALROVO.InventorySystem.DAL
                         guidParam.Value = guid;
                         dbParameterCollection.Add(guidParam);
 
-                        // @Exception is never read after the call, so errors reported only through
-                        // it still give true.
+                        // Error text that comes back through @Exception fails the save.
                         DbParameter exceptionParam = cmd.CreateParameter();
                         exceptionParam.ParameterName = "@Exception";
+                        exceptionParam.Size = 4000;
                         exceptionParam.Direction = ParameterDirection.Output;
                         exceptionParam.Value = exception;
                         dbParameterCollection.Add(exceptionParam);
 
-                        // No Size is set on this output string, unlike the other save methods, so
-                        // how it is handled depends on the provider.
+                        // Output string parameters need a Size.
                         DbParameter documentNumberParam = cmd.CreateParameter();
                         documentNumberParam.ParameterName = "@DocumentNumber";
+                        documentNumberParam.Size = 50;
                         documentNumberParam.Direction = ParameterDirection.Output;
                         documentNumberParam.Value = documentNumber;
                         dbParameterCollection.Add(documentNumberParam);
 
                         conn.Open();
                         cmd.ExecuteNonQuery();
+                        exception = Convert.ToString(exceptionParam.Value);
+                        if (String.IsNullOrEmpty(exception) == false)
+                            throw new Exception(exception);
                         // An empty or DBNull output gives Guid.Empty. Text that is not a GUID
                         // throws and the method returns false.
                         guid = !String.IsNullOrEmpty(Convert.ToString(guidParam.Value)) ? new Guid(Convert.ToString(guidParam.Value)) : Guid.Empty;

@@ -13,8 +13,7 @@ namespace RALROVO.InventorySystem.DAL
 
         #region Methods
         /// <summary>
-        /// If an error is swallowed, result stays an empty DataSet, and Tables[0] then throws
-        /// IndexOutOfRange instead of the real error.
+        /// An error reaches the caller as it is.
         /// </summary>
         public static DataTable getOnlyVendorList()
         {
@@ -25,7 +24,7 @@ namespace RALROVO.InventorySystem.DAL
                 string storedProcedure = "getOnlyVendorList";
                 result = database.ExecuteDataSet(storedProcedure);
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             return result.Tables[0];
         }
 
@@ -44,7 +43,7 @@ namespace RALROVO.InventorySystem.DAL
                 object[] paramValues = { null };
                 result = database.ExecuteDataSet(storedProcedure, paramValues);
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             return result.Tables[0];
         }
 
@@ -55,12 +54,12 @@ namespace RALROVO.InventorySystem.DAL
             {
                 Database database = GetDbContext("RALROVOLocal");
                 string storedProcedure = "GetVendor";
-                // A GUID string that is not valid throws inside the try. It is swallowed, and the
-                // error then shows up at Tables[0] below.
+                // A GUID string that is not valid throws inside the try, and that error reaches
+                // the caller.
                 object[] paramValues = { new Guid(GUID) };
                 result = database.ExecuteDataSet(storedProcedure, paramValues);
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             return result.Tables[0];
         }
 
