@@ -1,4 +1,4 @@
--- Branches and stock transfer (procedures.md §2). A user belongs to a branch (User.BranchID);
+-- Branches and stock transfer. A user belongs to a branch (User.BranchID);
 -- stock on hand is kept per branch.
 DELIMITER //
 

@@ -1,4 +1,4 @@
--- Credit customers (procedures.md §10.3). Their bills (CreditCustomer_Bills) are written by
+-- Credit customers. Their bills (CreditCustomer_Bills) are written by
 -- sp_RegisterSale (POS.sql) and shown by sp_LoadCustomerInformation.
 DELIMITER //
 

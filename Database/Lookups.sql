@@ -1,5 +1,5 @@
 -- Lookup lists and their inserts, places (countries, states, cities), POS settings, backup and
--- feedback (procedures.md §3.3, §3.4, §13).
+-- feedback.
 DELIMITER //
 
 -- ---------------------------------------------------------------------------------------------

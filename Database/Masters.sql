@@ -1,5 +1,5 @@
--- Carriers, payment terms, payment methods, order statuses, tax schemes (procedures.md §5) and
--- loyalty points (§10.4). The Save procedures serve two call shapes each: a short one (a new
+-- Carriers, payment terms, payment methods, order statuses, tax schemes and
+-- loyalty points. The Save procedures serve two call shapes each: a short one (a new
 -- row from its values) and a long one led by the row's GUID and ended by IsActive (add or
 -- update that row, and return its GUID as the scalar). The trailing parameters a short call
 -- leaves out arrive NULL, so a NULL IsActive marks the short call.

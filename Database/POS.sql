@@ -1,4 +1,4 @@
--- Point of sale (procedures.md §10.1): sales and bills, till searches, end of day / cash register,
+-- Point of sale: sales and bills, till searches, end of day / cash register,
 -- the point rules read at the till. Every stock movement goes through Stock.sql.
 DELIMITER //
 

@@ -1,5 +1,5 @@
--- Products, SKUs, barcodes, stock and the product reports (procedures.md §3.1, §3.2,
--- sp_GetBarcodePrice of §3.3, and the product reports of §11). SKUs themselves: Lookups.sql.
+-- Products, SKUs, barcodes (with sp_GetBarcodePrice), stock and the product reports. SKUs
+-- themselves: Lookups.sql.
 DELIMITER //
 
 -- The SKU rows of a product as sp_InsertProduct/sp_UpdateProduct return them.

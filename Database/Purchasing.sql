@@ -1,5 +1,5 @@
--- Purchasing (procedures.md §6-§9, GetVendorsWithProducts of §4, the purchase order reports of
--- §11): purchase orders, receiving, order payments, returns to vendor.
+-- Purchasing (with GetVendorsWithProducts and the purchase order reports): purchase orders,
+-- receiving, order payments, returns to vendor.
 -- The save procedures are called by raw ADO with named parameters (xmlDoc, UserID, Guid OUT,
 -- Exception OUT, DocumentNumber OUT) and read the XML of the BL ConvertToXml methods. Values come
 -- as the invariant culture writes them: dates "12/31/2026" or "12/31/2026 13:05:00", numbers
@@ -54,7 +54,7 @@ BEGIN
 END //
 
 -- ---------------------------------------------------------------------------------------------
--- Purchase orders (§6)
+-- Purchase orders
 -- ---------------------------------------------------------------------------------------------
 
 -- xmlDoc: BLPurchaseOrder.ConvertToXml (Document/Head, Document/Detail/DetailRow). A new order
@@ -236,7 +236,7 @@ BEGIN
 END //
 
 -- ---------------------------------------------------------------------------------------------
--- Receiving (§7)
+-- Receiving
 -- ---------------------------------------------------------------------------------------------
 
 -- A purchase order has one receipt (not deleted) that grows as goods arrive: its lines, keyed by
@@ -415,7 +415,7 @@ BEGIN
 END //
 
 -- ---------------------------------------------------------------------------------------------
--- Order payments (§8)
+-- Order payments
 -- ---------------------------------------------------------------------------------------------
 
 -- A purchase order has one payment record (PaymentMaster, not deleted) holding all its payments.
@@ -479,7 +479,7 @@ BEGIN
 END //
 
 -- ---------------------------------------------------------------------------------------------
--- Returns to vendor (§9)
+-- Returns to vendor
 -- ---------------------------------------------------------------------------------------------
 
 -- xmlDoc: BLReturnOrder.ConvertToXml (Document/Head, Document/Detail/DetailRow). A new return

@@ -1,4 +1,4 @@
--- Sales and stock reports and the dashboard (procedures.md §11, the ten of issue 7).
+-- Sales and stock reports and the dashboard.
 -- Date ranges are whole days: from the start of fromDate's day to the end of toDate's day.
 -- Filter strings (product GUID, payment method GUID, user GUID, branch GUID) that are NULL or
 -- empty mean "all". Cancelled or deleted bills are not sales.

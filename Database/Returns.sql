@@ -1,4 +1,4 @@
--- Refunds, bills list, cancelling bills, exchange vouchers (procedures.md §10.2). Deleting a bill
+-- Refunds, bills list, cancelling bills, exchange vouchers. Deleting a bill
 -- (sp_DeleteBill, shared with the till's sp_deleteBill) is in POS.sql. Stock moves through Stock.sql.
 DELIMITER //
 

@@ -1,7 +1,7 @@
--- Sync between the shop's database (ralrovo_local) and the central one (ralrovo_live)
--- (procedures.md §12, design.md "Sync"). The caller reads the candidates on the source side, turns
--- one candidates table into XML with DataSet.GetXml() and hands it to the matching sp_Sync… on the
--- other side, which upserts the rows by GUID through SyncUpsert.
+-- Sync between the shop's database (ralrovo_local) and the central one (ralrovo_live). The caller
+-- reads the candidates on the source side, turns one candidates table into XML with
+-- DataSet.GetXml() and hands it to the matching sp_Sync… on the other side, which upserts the rows
+-- by GUID through SyncUpsert.
 DELIMITER //
 
 -- Last sync date per key (BLCommon keeps it for a user).
@@ -148,7 +148,7 @@ BEGIN
     SET @syncXml = NULL, @syncRow = NULL;
 END //
 
--- One per synced table (procedures.md §12.1); strXML: DataSet.GetXml() of its candidates table.
+-- One per synced table; strXML: DataSet.GetXml() of its candidates table.
 CREATE OR REPLACE PROCEDURE sp_SyncBranch(IN strXML LONGTEXT) CALL SyncUpsert('Branch', strXML) //
 CREATE OR REPLACE PROCEDURE sp_SyncCarrier(IN strXML LONGTEXT) CALL SyncUpsert('Carrier', strXML) //
 CREATE OR REPLACE PROCEDURE sp_SyncCashRegisterOpenClose(IN strXML LONGTEXT) CALL SyncUpsert('CashRegisterOpenClose', strXML) //

@@ -714,7 +714,7 @@ CREATE TABLE IF NOT EXISTS PaymentDetail (
     KEY IX_PaymentMasterGUID (PaymentMasterGUID)
 );
 
--- Goods returned to the vendor (saved through SaveReceiveOrder, §7b).
+-- Goods returned to the vendor (saved through SaveReceiveOrder).
 CREATE TABLE IF NOT EXISTS ReturnOrderHeader (
     `Index` INT NOT NULL AUTO_INCREMENT UNIQUE,
     GUID CHAR(36) NOT NULL DEFAULT (UUID()) PRIMARY KEY,

@@ -1,4 +1,4 @@
--- Users, menu rights, login (procedures.md §1) and the exception log (§13).
+-- Users, menu rights, login and the exception log.
 DELIMITER //
 
 CREATE OR REPLACE PROCEDURE GetUser(IN userGuid CHAR(36))

@@ -1,5 +1,4 @@
--- Vendors (procedures.md §4; GetVendorsWithProducts is with the purchasing procedures) and the
--- vendor report (§11).
+-- Vendors (GetVendorsWithProducts is with the purchasing procedures) and the vendor report.
 DELIMITER //
 
 -- The active vendors.

@@ -40,7 +40,7 @@ namespace RALROVO.InventorySystem.Tests
             return "Server=127.0.0.1;Database=" + database + ";User ID=ralrovo;Password=ralrovo";
         }
 
-        /// <summary>Reads back what no job exposes.</summary>
+        /// <summary>Reads back what the library does not expose.</summary>
         public static object Scalar(string database, string sql, params (string Name, object Value)[] parameters)
         {
             using (var connection = new MySqlConnection(ConnectionString(database)))

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace RALROVO.InventorySystem.Tests
 {
-    /// <summary>Sync between the shop's database and the central one (issue 8).</summary>
+    /// <summary>Sync between the shop's database and the central one.</summary>
     [Collection("Database")]
     public class SyncTests
     {
@@ -44,7 +44,7 @@ namespace RALROVO.InventorySystem.Tests
             return table.Rows.Cast<DataRow>().SingleOrDefault(r => (Guid)r["GUID"] == guid);
         }
 
-        /// <summary>Reads a table's rows back by direct SQL (what no job exposes).</summary>
+        /// <summary>Reads a table's rows back by direct SQL (what the library does not expose).</summary>
         private static DataTable Select(string database, string table, Guid guid)
         {
             using (var connection = new MySqlConnection(DatabaseFixture.ConnectionString(database)))
