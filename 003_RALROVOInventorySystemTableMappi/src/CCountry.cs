@@ -25,20 +25,20 @@ namespace RALROVO.InventorySystem.TableMapping
             set { _guid = value; }
         }
 
-        private Guid _modifiedBy = new Guid();
+        private Guid _createdBy = new Guid();
 
         public Guid CreatedBy
         {
-            get { return _modifiedBy; }
-            set { _modifiedBy = value; }
+            get { return _createdBy; }
+            set { _createdBy = value; }
         }
 
-        private Guid _objectGuid = new Guid();
+        private Guid _modifiedBy = new Guid();
 
         public Guid ModifiedBy
         {
-            get { return _objectGuid; }
-            set { _objectGuid = value; }
+            get { return _modifiedBy; }
+            set { _modifiedBy = value; }
         }     
 
         private string _description;

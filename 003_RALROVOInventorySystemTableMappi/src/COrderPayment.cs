@@ -9,7 +9,7 @@ namespace RALROVO.InventorySystem.TableMapping
     /// </summary>
     public class COrderPayment
     {
-        private Guid _origPaymentGuid;
+        private Guid _guid;
         private bool _isActive;
         private bool _isDeleted;
         private CPurchaseOrder _PO;
@@ -22,8 +22,8 @@ namespace RALROVO.InventorySystem.TableMapping
 
         public Guid GUID
         {
-            get { return _origPaymentGuid; }
-            set { _origPaymentGuid = value; }
+            get { return _guid; }
+            set { _guid = value; }
         }
 
         public bool IsActive

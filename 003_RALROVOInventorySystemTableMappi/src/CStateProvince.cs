@@ -33,12 +33,12 @@ namespace RALROVO.InventorySystem.TableMapping
             set { _countryGuid = value; }
         }
 
-        private Guid _modifedBy = new Guid();
+        private Guid _modifiedBy = new Guid();
 
         public Guid ModifiedBy
         {
-            get { return _modifedBy; }
-            set { _modifedBy = value; }
+            get { return _modifiedBy; }
+            set { _modifiedBy = value; }
         }
 
         private Guid _createdBy = new Guid();
