@@ -32,10 +32,10 @@ END //
 --   Vendor, Vendor_VisitingDay, VendorProduct, Voucher, VoucherDetail, VoucherType,
 --   CashRegisterOpenClose, CreditCustomer_Bills, ReturnOrderDetail, ReturnOrderDetailHistory,
 --   ReturnOrderHeader, ReturnOrderHeaderHistory, UserMenu.
-CREATE OR REPLACE PROCEDURE sp_getAllSyncCandidateRecords(IN isLocalToLive TINYINT(1), IN userGUID CHAR(36))
+CREATE OR REPLACE PROCEDURE sp_getAllSyncCandidateRecords(IN isLocalToLive TINYINT(1), IN branchGUID CHAR(36))
 BEGIN
     DECLARE since DATETIME DEFAULT (SELECT MAX(LastSyncDate) FROM SyncLog
-                                    WHERE SyncKey = userGUID OR SyncKey IN (SELECT GUID FROM `User` WHERE BranchID = userGUID));
+                                    WHERE SyncKey = branchGUID OR SyncKey IN (SELECT GUID FROM `User` WHERE BranchID = branchGUID));
     SELECT * FROM Branch WHERE since IS NULL OR COALESCE(ModifiedDate, CreatedDate) > since;
     SELECT * FROM Carrier WHERE since IS NULL OR COALESCE(ModifiedDate, CreatedDate) > since;
     SELECT * FROM City WHERE since IS NULL OR COALESCE(ModifiedDate, CreatedDate) > since;

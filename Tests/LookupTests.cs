@@ -43,12 +43,12 @@ namespace RALROVO.InventorySystem.Tests
             Assert.True(Lists(all.Tables[2], savedCity.GUID, city));
 
             string other = DatabaseFixture.NewName("place");
-            Guid c2 = (Guid)BLCommon.InsertCountry(other).Tables[0].Rows[0]["GUID"];
-            Guid s2 = (Guid)BLCommon.InsertState(other).Tables[0].Rows[0]["GUID"];
-            Guid t2 = (Guid)BLCommon.InsertCity(other).Tables[0].Rows[0]["GUID"];
-            Assert.Contains(BLGeneral.GetCountryList(), c => c.GUID == c2);
-            Assert.Equal(Guid.Empty, BLGeneral.GetStateProvinceList().Single(s => s.GUID == s2).CountryGUID);
-            Assert.Contains(BLGeneral.GetCityList(), c => c.GUID == t2);
+            Guid otherCountry = (Guid)BLCommon.InsertCountry(other).Tables[0].Rows[0]["GUID"];
+            Guid otherState = (Guid)BLCommon.InsertState(other).Tables[0].Rows[0]["GUID"];
+            Guid otherCity = (Guid)BLCommon.InsertCity(other).Tables[0].Rows[0]["GUID"];
+            Assert.Contains(BLGeneral.GetCountryList(), c => c.GUID == otherCountry);
+            Assert.Equal(Guid.Empty, BLGeneral.GetStateProvinceList().Single(s => s.GUID == otherState).CountryGUID);
+            Assert.Contains(BLGeneral.GetCityList(), c => c.GUID == otherCity);
         }
 
         [Fact]

@@ -641,15 +641,12 @@ namespace RALROVO.InventorySystem.BLL
             return Dset;
         }
 
-        /// <summary>
-        /// The parameter is named city but holds the country name passed on to InsertCountry.
-        /// </summary>
-        public static DataSet InsertCountry(string city)
+        public static DataSet InsertCountry(string country)
         {
             DataSet Dset = new DataSet();
             try
             {
-                Dset = DACommon.InsertCountry(city);
+                Dset = DACommon.InsertCountry(country);
             }
             catch (Exception p_Exception)
             {

@@ -61,26 +61,26 @@ namespace RALROVO.InventorySystem.BLL
         /// &lt;NewCustomer&gt;&lt;Customer CustomerName="..." Limit="500"
         /// .../&gt;&lt;/NewCustomer&gt;, and sends that string to the data layer.
         /// </summary>
-        public static DataSet InsertCustomer(CCreditCustomer user)
+        public static DataSet InsertCustomer(CCreditCustomer customer)
         {
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.LoadXml("<NewCustomer></NewCustomer>");
 
             XmlElement elem = xmlDoc.CreateElement("Customer");
 
-            elem.SetAttribute("CustomerName", user.CustomerName);
-            elem.SetAttribute("CreditCustomerNo", user.CreditCustomerNo);
-            elem.SetAttribute("CustomerSeqNo", user.CustomerSeqNo);
+            elem.SetAttribute("CustomerName", customer.CustomerName);
+            elem.SetAttribute("CreditCustomerNo", customer.CreditCustomerNo);
+            elem.SetAttribute("CustomerSeqNo", customer.CustomerSeqNo);
             // Numbers and booleans go through ToString with the current culture, so IsActive is
             // written as "True" or "False" and the data layer must parse those forms.
-            elem.SetAttribute("Limit", user.Limit.ToString());
-            elem.SetAttribute("AddressLine1", user.AddressLine1);
-            elem.SetAttribute("AddressLine2", user.AddressLine2);
-            elem.SetAttribute("IsActive", user.IsActive.ToString());
-            elem.SetAttribute("CreatedBy", user.CreatedBy.ToString());
+            elem.SetAttribute("Limit", customer.Limit.ToString());
+            elem.SetAttribute("AddressLine1", customer.AddressLine1);
+            elem.SetAttribute("AddressLine2", customer.AddressLine2);
+            elem.SetAttribute("IsActive", customer.IsActive.ToString());
+            elem.SetAttribute("CreatedBy", customer.CreatedBy.ToString());
             // A null Email or PhoneNumber leaves the attribute empty.
-            elem.SetAttribute("Email", user.Email);
-            elem.SetAttribute("PhoneNumber", user.PhoneNumber);
+            elem.SetAttribute("Email", customer.Email);
+            elem.SetAttribute("PhoneNumber", customer.PhoneNumber);
 
             xmlDoc.DocumentElement.AppendChild(elem);
 
@@ -91,24 +91,24 @@ namespace RALROVO.InventorySystem.BLL
         /// Builds the same XML as InsertCustomer, but with ModifiedBy in place of CreatedBy and
         /// CustomerGUID to pick the row; the data layer's bool is returned as given.
         /// </summary>
-        public static bool UpdateCustomer(CCreditCustomer user)
+        public static bool UpdateCustomer(CCreditCustomer customer)
         {
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.LoadXml("<NewCustomer></NewCustomer>");
 
             XmlElement elem = xmlDoc.CreateElement("Customer");
 
-            elem.SetAttribute("CustomerName", user.CustomerName);
-            elem.SetAttribute("CreditCustomerNo", user.CreditCustomerNo);
-            elem.SetAttribute("CustomerSeqNo", user.CustomerSeqNo);
-            elem.SetAttribute("Limit", user.Limit.ToString());
-            elem.SetAttribute("AddressLine1", user.AddressLine1);
-            elem.SetAttribute("AddressLine2", user.AddressLine2);
-            elem.SetAttribute("IsActive", user.IsActive.ToString());
-            elem.SetAttribute("ModifiedBy", user.ModifiedBy.ToString());
-            elem.SetAttribute("Email", user.Email);
-            elem.SetAttribute("PhoneNumber", user.PhoneNumber);
-            elem.SetAttribute("CustomerGUID", user.GUID.ToString());
+            elem.SetAttribute("CustomerName", customer.CustomerName);
+            elem.SetAttribute("CreditCustomerNo", customer.CreditCustomerNo);
+            elem.SetAttribute("CustomerSeqNo", customer.CustomerSeqNo);
+            elem.SetAttribute("Limit", customer.Limit.ToString());
+            elem.SetAttribute("AddressLine1", customer.AddressLine1);
+            elem.SetAttribute("AddressLine2", customer.AddressLine2);
+            elem.SetAttribute("IsActive", customer.IsActive.ToString());
+            elem.SetAttribute("ModifiedBy", customer.ModifiedBy.ToString());
+            elem.SetAttribute("Email", customer.Email);
+            elem.SetAttribute("PhoneNumber", customer.PhoneNumber);
+            elem.SetAttribute("CustomerGUID", customer.GUID.ToString());
 
             xmlDoc.DocumentElement.AppendChild(elem);
 

@@ -76,15 +76,14 @@ namespace RALROVO.InventorySystem.BLL
         }
 
         /// <summary>
-        /// Same shape as GetCityList but only CountryGUID is mapped; the list variable reuses the
-        /// city name.
+        /// Same shape as GetCityList but only CountryGUID is mapped.
         /// </summary>
         public static List<CStateProvince> GetStateProvinceList()
         {
             DataTable dt = DAGeneral.GetStateProvinceList();
             if (dt.Rows.Count > 0)
             {
-                List<CStateProvince> cityList = dt.AsEnumerable().Select(row => new CStateProvince()
+                List<CStateProvince> stateProvinceList = dt.AsEnumerable().Select(row => new CStateProvince()
                 {
                     Index = row.Field<int>("Index"),
                     GUID = row.Field<Guid?>("GUID") != null ? row.Field<Guid>("GUID") : Guid.Empty,
@@ -98,7 +97,7 @@ namespace RALROVO.InventorySystem.BLL
                     CountryGUID = row.Field<Guid?>("CountryGUID") != null ? row.Field<Guid>("CountryGUID") : Guid.Empty
                 }).ToList();
                 
-                return cityList;
+                return stateProvinceList;
             }
             else
                 return null;

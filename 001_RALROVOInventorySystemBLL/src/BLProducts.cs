@@ -47,10 +47,10 @@ namespace RALROVO.InventorySystem.BLL
             return dsTemp;
         }
 
-        public static DataSet UpdateProduct(string xmlUpdateProduct, byte[] m_byeArr)
+        public static DataSet UpdateProduct(string xmlUpdateProduct, byte[] m_byteArr)
         {
             DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.UpdateProduct(xmlUpdateProduct,m_byeArr);
+            dsTemp = DAProducts.UpdateProduct(xmlUpdateProduct,m_byteArr);
             return dsTemp;
         }
 

@@ -52,7 +52,7 @@ namespace RALROVO.InventorySystem.BLL
                     }
                     // Every user row shares the same mList instance, so rights would pile up
                     // across rows if more than one user row came back.
-                    var rUsers = new CUser {
+                    var user = new CUser {
                                       GUID                 = new Guid(Convert.ToString(rUser["GUID"])),
                                       Username             = Convert.ToString(rUser["Username"]),
                                       Password             = Convert.ToString(rUser["Password"]),
@@ -69,7 +69,7 @@ namespace RALROVO.InventorySystem.BLL
                                       IsPOS                = Convert.ToBoolean(rUser["IsPOS"]),
                                       DefaultCashRegisterAmt = Convert.ToDouble(rUser["DefaultCashRegisterAmt"])
                                   };
-                    uList.Add(rUsers);
+                    uList.Add(user);
                 }
             }
             // Returns null when the set has no tables or no user rows.

@@ -998,11 +998,11 @@ namespace RALROVO.InventorySystem.DAL
 
         /// <summary>
         /// This is the only sync call that also passes the direction flag into the procedure, ahead
-        /// of the user GUID. The same bool therefore both chooses the connection and travels as the
-        /// first parameter value. The procedure's parameter order must stay (direction, user) for
+        /// of the branch GUID. The same bool therefore both chooses the connection and travels as the
+        /// first parameter value. The procedure's parameter order must stay (direction, branch) for
         /// the positional binding to line up.
         /// </summary>
-        public static DataSet getAllSyncCandidateRecords(bool isLocalToLive, Guid UserGUID)
+        public static DataSet getAllSyncCandidateRecords(bool isLocalToLive, Guid BranchID)
         {
             Database db;
             if (isLocalToLive == true)
@@ -1010,14 +1010,14 @@ namespace RALROVO.InventorySystem.DAL
                 db = DAHelper.GetDbContext("RALROVOLocal");
                 // The records are read from the source side: local to live reads the local
                 // database, so the procedure on the local side only ever sees the true value.
-                return db.ExecuteDataSet("sp_getAllSyncCandidateRecords", isLocalToLive, UserGUID);
+                return db.ExecuteDataSet("sp_getAllSyncCandidateRecords", isLocalToLive, BranchID);
             }
             else
             {
                 db = DAHelper.GetDbContext("RALROVOLive");
                 // Live to local reads the live database, so the live-side procedure only ever sees
                 // the false value.
-                return db.ExecuteDataSet("sp_getAllSyncCandidateRecords", isLocalToLive, UserGUID);
+                return db.ExecuteDataSet("sp_getAllSyncCandidateRecords", isLocalToLive, BranchID);
             }
         }
 

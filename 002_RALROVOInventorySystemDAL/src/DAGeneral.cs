@@ -63,19 +63,16 @@ namespace RALROVO.InventorySystem.DAL
         #endregion
 
         #region GetStateProvinceList
-        /// <summary>
-        /// The local is named countryList but holds the state/province table.
-        /// </summary>
         public static DataTable GetStateProvinceList()
         {
-            DataTable countryList = new DataTable();
+            DataTable stateProvinceList = new DataTable();
             try
             {
-                countryList = GetDbContext("RALROVOLocal").ExecuteDataSet("sp_GetStateProvinceList").Tables[0];
+                stateProvinceList = GetDbContext("RALROVOLocal").ExecuteDataSet("sp_GetStateProvinceList").Tables[0];
             }
             catch (Exception exp)
             { }
-            return countryList;
+            return stateProvinceList;
         }
         #endregion
         #region SaveCountry

@@ -10,14 +10,14 @@ namespace RALROVO.InventorySystem.DAL
     public class DAHelper
     {
         public Database DbContext;
-        public DAHelper(string connectionString = "RALROVOLocal")
+        public DAHelper(string connectionName = "RALROVOLocal")
         {
         }
-        public static Database GetDbContext(string connectionString = "RALROVOLocal")
+        public static Database GetDbContext(string connectionName = "RALROVOLocal")
         {
             // The name is lower-cased and trimmed here, so the comparison below only needs the
             // lower-case form.
-            string strConnString = GetConnectionString(connectionString.ToLower().Trim());
+            string strConnString = GetConnectionString(connectionName.ToLower().Trim());
             
             SqlDatabase d = new SqlDatabase(strConnString);
 

@@ -31,13 +31,13 @@ namespace RALROVO.InventorySystem.DAL
         #endregion
 
         #region insertProduct
-        public static DataSet InsertProduct(string xmlProduct, byte[] m_byeArr)
+        public static DataSet InsertProduct(string xmlProduct, byte[] m_byteArr)
         {
             Database database = GetDbContext("RALROVOLocal");
             string storedProcName = "sp_InsertProduct";
             // The image bytes are bound positionally as the second parameter of sp_InsertProduct;
             // a null array is passed as is.
-            return database.ExecuteDataSet(storedProcName, xmlProduct, m_byeArr);
+            return database.ExecuteDataSet(storedProcName, xmlProduct, m_byteArr);
         }
         #endregion
 
