@@ -12,32 +12,22 @@ namespace RALROVO.InventorySystem.BLL
     {
 
         public static DataSet getIntelligenceSettings() {
-            // The new DataSet is replaced at once by the data-layer result, so whatever DACommon
-            // returns, including null, is what the caller gets.
-            DataSet dsIntelligence = new DataSet();
-            dsIntelligence = DACommon.getIntelligenceSettings();
-            return dsIntelligence;
+            return DACommon.getIntelligenceSettings();
         }
 
         public static DataSet getWeightScalePattern()
         {
-            DataSet dsWeightScale = new DataSet();
-            dsWeightScale = DACommon.getWeightScalePattern();
-            return dsWeightScale;
+            return DACommon.getWeightScalePattern();
         }
 
         public static DataSet saveWeightScalePattern(string weightScalePattern)
         {
-            DataSet dsWeightScale = new DataSet();
-            dsWeightScale = DACommon.saveWeightScalePattern(weightScalePattern);
-            return dsWeightScale;
+            return DACommon.saveWeightScalePattern(weightScalePattern);
         }
 
         public static DataSet saveIntelligenceSettings(string intelligenceXML)
         {
-            DataSet dsIntelligence = new DataSet();
-            dsIntelligence = DACommon.saveIntelligenceSettings(intelligenceXML);
-            return dsIntelligence;
+            return DACommon.saveIntelligenceSettings(intelligenceXML);
         }
 
         /// <summary>
@@ -45,16 +35,12 @@ namespace RALROVO.InventorySystem.BLL
         /// sync so the next run picks up only newer records.
         /// </summary>
         public static DataSet getLastSyncDate(Guid userGUID) {
-            DataSet dsSyncDate = new DataSet();
-            dsSyncDate = DACommon.getLastSyncDate(userGUID);
-            return dsSyncDate;
+            return DACommon.getLastSyncDate(userGUID);
         }
 
         public static DataSet UpdateLastSyncDate(Guid userGUID)
         {
-            DataSet dsSyncDate = new DataSet();
-            dsSyncDate = DACommon.UpdateLastSyncDate(userGUID);
-            return dsSyncDate;
+            return DACommon.UpdateLastSyncDate(userGUID);
         }
 
         /// <summary>
@@ -64,37 +50,27 @@ namespace RALROVO.InventorySystem.BLL
         /// </summary>
         public static DataSet SyncBranch(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncBranch(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncBranch(isLocalToLive, strXML);
         }
 
         public static DataSet SyncCarrier(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncCarrier(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncCarrier(isLocalToLive, strXML);
         }
 
         public static DataSet SyncCity(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncCity(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncCity(isLocalToLive, strXML);
         }
 
         public static DataSet SyncCompanyBrand(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncCompanyBrand(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncCompanyBrand(isLocalToLive, strXML);
         }
 
         public static DataSet SyncCountry(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncCountry(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncCountry(isLocalToLive, strXML);
         }
 
         /// <summary>
@@ -103,65 +79,47 @@ namespace RALROVO.InventorySystem.BLL
         /// </summary>
         public static DataSet SyncCreditCustomer(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncCreditCustomer(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncCreditCustomer(isLocalToLive, strXML);
         }
 
         public static DataSet SyncCurrency(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncCurrency(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncCurrency(isLocalToLive, strXML);
         }
 
         public static DataSet SyncCustomer(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncCustomer(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncCustomer(isLocalToLive, strXML);
         }
 
         public static DataSet SyncDay(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncDay(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncDay(isLocalToLive, strXML);
         }
 
         public static DataSet SyncDiscountType(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncDiscountType(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncDiscountType(isLocalToLive, strXML);
         }
 
         public static DataSet SyncFeedback(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncFeedback(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncFeedback(isLocalToLive, strXML);
         }
 
         public static DataSet SyncFeedbackType(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncFeedbackType(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncFeedbackType(isLocalToLive, strXML);
         }
 
         public static DataSet SyncGreenRainCode(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncGreenRainCode(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncGreenRainCode(isLocalToLive, strXML);
         }
 
         public static DataSet SyncOrderStatus(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncOrderStatus(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncOrderStatus(isLocalToLive, strXML);
         }
 
         /// <summary>
@@ -171,86 +129,62 @@ namespace RALROVO.InventorySystem.BLL
         /// </summary>
         public static DataSet SyncPaymentDetail(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncPaymentDetail(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncPaymentDetail(isLocalToLive, strXML);
         }
 
         public static DataSet SyncPaymentDetailHistory(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncPaymentDetailHistory(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncPaymentDetailHistory(isLocalToLive, strXML);
         }
 
         public static DataSet SyncPaymentMaster(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncPaymentMaster(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncPaymentMaster(isLocalToLive, strXML);
         }
 
         public static DataSet SyncPaymentMasterHistory(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncPaymentMasterHistory(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncPaymentMasterHistory(isLocalToLive, strXML);
         }
 
         public static DataSet SyncPaymentMethod(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncPaymentMethod(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncPaymentMethod(isLocalToLive, strXML);
         }
 
         public static DataSet SyncPaymentTerm(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncPaymentTerm(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncPaymentTerm(isLocalToLive, strXML);
         }
 
         public static DataSet SyncPointSystem(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncPointSystem(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncPointSystem(isLocalToLive, strXML);
         }
 
         public static DataSet SyncProduct(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncProduct(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncProduct(isLocalToLive, strXML);
         }
 
         public static DataSet SyncProductBarcode(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncProductBarcode(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncProductBarcode(isLocalToLive, strXML);
         }
 
         public static DataSet SyncProductGeneric(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncProductGeneric(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncProductGeneric(isLocalToLive, strXML);
         }
 
         public static DataSet SyncProductSKU(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncProductSKU(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncProductSKU(isLocalToLive, strXML);
         }
 
         public static DataSet SyncProductType(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncProductType(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncProductType(isLocalToLive, strXML);
         }
 
         /// <summary>
@@ -259,58 +193,42 @@ namespace RALROVO.InventorySystem.BLL
         /// </summary>
         public static DataSet SyncPurchaseOrderDetail(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncPurchaseOrderDetail(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncPurchaseOrderDetail(isLocalToLive, strXML);
         }
 
         public static DataSet SyncPurchaseOrderDetailHistory(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncPurchaseOrderDetailHistory(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncPurchaseOrderDetailHistory(isLocalToLive, strXML);
         }
 
         public static DataSet SyncPurchaseOrderHeader(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncPurchaseOrderHeader(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncPurchaseOrderHeader(isLocalToLive, strXML);
         }
 
         public static DataSet SyncPurchaseOrderHeaderHistory(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncPurchaseOrderHeaderHistory(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncPurchaseOrderHeaderHistory(isLocalToLive, strXML);
         }
 
         public static DataSet SyncReceiveOrderDetail(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncReceiveOrderDetail(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncReceiveOrderDetail(isLocalToLive, strXML);
         }
 
         public static DataSet SyncReceiveOrderDetailHistory(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncReceiveOrderDetailHistory(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncReceiveOrderDetailHistory(isLocalToLive, strXML);
         }
 
         public static DataSet SyncReceiveOrderHeader(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncReceiveOrderHeader(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncReceiveOrderHeader(isLocalToLive, strXML);
         }
 
         public static DataSet SyncReceiveOrderHeaderHistory(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncReceiveOrderHeaderHistory(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncReceiveOrderHeaderHistory(isLocalToLive, strXML);
         }
 
         /// <summary>
@@ -319,9 +237,7 @@ namespace RALROVO.InventorySystem.BLL
         /// </summary>
         public static DataSet SyncSaleDetail(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncSaleDetail(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncSaleDetail(isLocalToLive, strXML);
         }
 
         /// <summary>
@@ -330,170 +246,122 @@ namespace RALROVO.InventorySystem.BLL
         /// </summary>
         public static DataSet SyncDetailStockTrans(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncDetailStockTrans(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncDetailStockTrans(isLocalToLive, strXML);
         }
 
         public static DataSet SyncSaleMaster(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncSaleMaster(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncSaleMaster(isLocalToLive, strXML);
         }
 
         public static DataSet SyncSalePaymentDetails(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncSalePaymentDetails(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncSalePaymentDetails(isLocalToLive, strXML);
         }
 
         public static DataSet SyncSaleRefund(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncSaleRefund(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncSaleRefund(isLocalToLive, strXML);
         }
 
         public static DataSet SyncSaleRefundDetail(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncSaleRefundDetail(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncSaleRefundDetail(isLocalToLive, strXML);
         }
 
         public static DataSet SyncSKU(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncSKU(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncSKU(isLocalToLive, strXML);
         }
 
         public static DataSet SyncState(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncState(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncState(isLocalToLive, strXML);
         }
 
         public static DataSet SyncStockTransactions(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncStockTransactions(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncStockTransactions(isLocalToLive, strXML);
         }
 
         public static DataSet SyncTaxScheme(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncTaxScheme(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncTaxScheme(isLocalToLive, strXML);
         }
 
         public static DataSet SyncTransactionType(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncTransactionType(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncTransactionType(isLocalToLive, strXML);
         }
 
         public static DataSet SyncUser(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncUser(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncUser(isLocalToLive, strXML);
         }
 
         public static DataSet SyncVendor(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncVendor(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncVendor(isLocalToLive, strXML);
         }
 
         public static DataSet SyncVendor_VisitingDay(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncVendor_VisitingDay(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncVendor_VisitingDay(isLocalToLive, strXML);
         }
 
         public static DataSet SyncVendorProduct(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncVendorProduct(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncVendorProduct(isLocalToLive, strXML);
         }
 
         public static DataSet SyncVoucher(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncVoucher(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncVoucher(isLocalToLive, strXML);
         }
 
         public static DataSet SyncVoucherDetail(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncVoucherDetail(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncVoucherDetail(isLocalToLive, strXML);
         }
         public static DataSet SyncVoucherType(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncVoucherType(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncVoucherType(isLocalToLive, strXML);
         }
 
         public static DataSet SyncCashRegisterOpenClose(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncCashRegisterOpenClose(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncCashRegisterOpenClose(isLocalToLive, strXML);
 
         }
 
         public static DataSet SyncCreditCustomer_Bills(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncCreditCustomer_Bills(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncCreditCustomer_Bills(isLocalToLive, strXML);
         }
 
         public static DataSet SyncReturnOrderDetail(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncReturnOrderDetail(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncReturnOrderDetail(isLocalToLive, strXML);
         }
 
         public static DataSet SyncReturnOrderDetailHistory(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncReturnOrderDetailHistory(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncReturnOrderDetailHistory(isLocalToLive, strXML);
         }
 
         public static DataSet SyncReturnOrderHeader(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncReturnOrderHeader(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncReturnOrderHeader(isLocalToLive, strXML);
         }
 
         public static DataSet SyncReturnOrderHeaderHistory(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncReturnOrderHeaderHistory(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncReturnOrderHeaderHistory(isLocalToLive, strXML);
         }
 
         public static DataSet SyncUserMenu(bool isLocalToLive, string strXML)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.SyncUserMenu(isLocalToLive, strXML);
-            return ds;
+            return DACommon.SyncUserMenu(isLocalToLive, strXML);
         }
 
         /// <summary>
@@ -502,52 +370,38 @@ namespace RALROVO.InventorySystem.BLL
         /// </summary>
         public static DataSet getAllSyncCandidateRecords(bool isLocalToLive, Guid BranchID)
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.getAllSyncCandidateRecords(isLocalToLive, BranchID);
-            return ds;
+            return DACommon.getAllSyncCandidateRecords(isLocalToLive, BranchID);
         }
 
         public static DataSet GetAllCompanyBrands()
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.GetAllCompanyBrands();
-            return ds;
+            return DACommon.GetAllCompanyBrands();
         }
 
         public static DataSet GetAllGreenRainCode()
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.GetAllGreenRainCode();
-            return ds;
+            return DACommon.GetAllGreenRainCode();
         }
 
         public static DataSet GetAllProductTypes()
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.GetAllProductTypes();
-            return ds;
+            return DACommon.GetAllProductTypes();
         }
 
 
         public static DataSet GetAllProductGenerics()
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.GetAllProductGenerics();
-            return ds;
+            return DACommon.GetAllProductGenerics();
         }
 
         public static DataSet GetAllOrderLevel()
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.GetAllOrderLevel();
-            return ds;
+            return DACommon.GetAllOrderLevel();
         }
 
         public static DataSet GetAllSKU()
         {
-            DataSet ds = new DataSet();
-            ds = DACommon.GetAllSKU();
-            return ds;
+            return DACommon.GetAllSKU();
         }
 
 

@@ -10,20 +10,11 @@ namespace RALROVO.InventorySystem.BLL
     {
         public static DataSet InsertPoints(int EarnRule, int RedeemRule)
         {
-            DataSet ds = new DataSet();
-
-            // The DataSet created above is replaced, so what is returned is exactly the data
-            // layer's result.
-            ds = DAPointSystem.InsertPoints(EarnRule, RedeemRule);
-
-            return ds;
+            return DAPointSystem.InsertPoints(EarnRule, RedeemRule);
         }
         public static DataSet GetRewardPoints()
         {
-            DataSet dst = new DataSet();
-            
-            dst = DAPointSystem.GetRewardPoints();
-            return dst;
+            return DAPointSystem.GetRewardPoints();
         }
     }
 }

@@ -15,18 +15,12 @@ namespace RALROVO.InventorySystem.BLL
     {
         public static DataSet initializeProducts()
         {
-            // This new DataSet is always overwritten on the next line. Only the DAProducts result
-            // is returned.
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.initializeProducts();
-            return dsTemp;
+            return DAProducts.initializeProducts();
         }
 
         public static DataSet GetAllProducts()
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.GetAllProducts();
-            return dsTemp;
+            return DAProducts.GetAllProducts();
         }
 
         /// <summary>
@@ -35,51 +29,37 @@ namespace RALROVO.InventorySystem.BLL
         /// </summary>
         public static DataSet InsertProduct(string xmlProduct, byte[] m_byteArr)
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.InsertProduct(xmlProduct, m_byteArr);
-            return dsTemp;
+            return DAProducts.InsertProduct(xmlProduct, m_byteArr);
         }
 
         public static DataSet GetProductWIthGUID(Guid ProductGUID)
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.GetProductWIthGUID(ProductGUID);
-            return dsTemp;
+            return DAProducts.GetProductWIthGUID(ProductGUID);
         }
 
         public static DataSet UpdateProduct(string xmlUpdateProduct, byte[] m_byteArr)
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.UpdateProduct(xmlUpdateProduct,m_byteArr);
-            return dsTemp;
+            return DAProducts.UpdateProduct(xmlUpdateProduct,m_byteArr);
         }
 
         public static DataSet GetProductList()
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.GetProductList();
-            return dsTemp;
+            return DAProducts.GetProductList();
         }
 
         public static DataSet GetProductSKUList(Guid ProductGUID)
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.GetProductSKUList(ProductGUID);
-            return dsTemp;
+            return DAProducts.GetProductSKUList(ProductGUID);
         }
 
         public static DataSet GetSKUBarcode(Guid SKUGUID, Guid ProductGuid)
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.GetSKUBarcode(SKUGUID,ProductGuid);
-            return dsTemp;
+            return DAProducts.GetSKUBarcode(SKUGUID,ProductGuid);
         }
 
         public static DataSet GetSearchProducts(string SearchXML)
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.GetSearchProducts(SearchXML);
-            return dsTemp;
+            return DAProducts.GetSearchProducts(SearchXML);
         }
 
         /// <summary>
@@ -104,44 +84,32 @@ namespace RALROVO.InventorySystem.BLL
 
         public static DataSet DeleteProduct(Guid ProductGUID)
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.DeleteProduct(ProductGUID);
-            return dsTemp;
+            return DAProducts.DeleteProduct(ProductGUID);
         }
 
         public static DataSet GetProductsForStock(string SearchXML)
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.GetProductsForStock(SearchXML);
-            return dsTemp;
+            return DAProducts.GetProductsForStock(SearchXML);
         }
 
         public static DataSet GetAllProductsForStock()
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.GetAllProductsForStock();
-            return dsTemp;
+            return DAProducts.GetAllProductsForStock();
         }
 
         public static DataSet GetAllProductsForStockByBranch(Guid branchGUID)
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.GetAllProductsForStockByBranch(branchGUID);
-            return dsTemp;
+            return DAProducts.GetAllProductsForStockByBranch(branchGUID);
         }
 
         public static DataSet UpdateStock(string XMLUpdateStock)
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.UpdateStock(XMLUpdateStock);
-            return dsTemp;
+            return DAProducts.UpdateStock(XMLUpdateStock);
         }
 
         public static DataSet getProductWithBarcode(string Barcode, Guid SKUID)
         {
-            DataSet dsTemp = new DataSet();
-            dsTemp = DAProducts.getProductWithBarcode(Barcode, SKUID);
-            return dsTemp;
+            return DAProducts.getProductWithBarcode(Barcode, SKUID);
         }
 
         public static DataSet GetProductListReportFilters()

@@ -97,9 +97,7 @@ namespace RALROVO.InventorySystem.BLL
         /// </summary>
         public static DataSet DeleteRefunds(Guid RefundGUID)
         {
-            DataSet ds = new DataSet();
-            ds = DAReturn.DeleteRefunds(RefundGUID);
-            return ds;
+            return DAReturn.DeleteRefunds(RefundGUID);
         }
 
 
@@ -118,9 +116,7 @@ namespace RALROVO.InventorySystem.BLL
         }
         public static DataSet DeleteBills(Guid BillGUID)
         {
-            DataSet ds = new DataSet();
-            ds = DAReturn.DeleteBills(BillGUID);
-            return ds;
+            return DAReturn.DeleteBills(BillGUID);
         }
 
         public static DataSet GetAllVouchers(DateTime fromDate, DateTime toDate, string voucherNumber)
@@ -138,9 +134,7 @@ namespace RALROVO.InventorySystem.BLL
         }
         public static DataSet DeleteVouchers(Guid voucherGUID)
         {
-            DataSet ds = new DataSet();
-            ds = DAReturn.DeleteVouchers(voucherGUID);
-            return ds;
+            return DAReturn.DeleteVouchers(voucherGUID);
         }
 
         public static DataSet GetAllBranches(string BranchName)
@@ -160,9 +154,7 @@ namespace RALROVO.InventorySystem.BLL
 
         public static DataSet DeleteBranch(Guid BranchGUID)
         {
-            DataSet ds = new DataSet();
-            ds = DAReturn.DeleteBranch(BranchGUID);
-            return ds;
+            return DAReturn.DeleteBranch(BranchGUID);
         }
     }
 }

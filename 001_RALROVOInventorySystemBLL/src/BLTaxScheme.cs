@@ -36,8 +36,7 @@ namespace RALROVO.InventorySystem.BLL {
         /// <param name="taxScheme"></param>
         /// <returns></returns>
         public static bool SaveTaxScheme(CTaxScheme taxScheme) {
-            bool result = DATaxScheme.SaveTaxScheme(taxScheme);
-            return result;
+            return DATaxScheme.SaveTaxScheme(taxScheme);
         }
         /// <summary>
         /// Used to save the Tax Scheme
@@ -45,8 +44,7 @@ namespace RALROVO.InventorySystem.BLL {
         /// <param name="taxScheme"></param>
         /// <returns></returns>
         public static bool SaveTaxScheme(CTaxScheme taxScheme ,out Guid GUID) {
-            bool result = DATaxScheme.SaveTaxScheme(taxScheme,out GUID);
-            return result;
+            return DATaxScheme.SaveTaxScheme(taxScheme,out GUID);
         }
         #endregion
     }

@@ -14,8 +14,7 @@ namespace RALROVO.InventorySystem.BLL
 
         public static DataTable GetUserListView(string param = null)
         {
-            var list = DAUser.GetUserList(param);
-            return list;
+            return DAUser.GetUserList(param);
         }
         #endregion
 
@@ -23,8 +22,7 @@ namespace RALROVO.InventorySystem.BLL
 
         public static CUser GetUserInfo(string username, string password)
         {
-            var info = ValidateUserLogin(username, password) ? GetUser(CUserInfo.GUID) : null;
-            return info;
+            return ValidateUserLogin(username, password) ? GetUser(CUserInfo.GUID) : null;
         }
         #endregion
 
@@ -83,8 +81,7 @@ namespace RALROVO.InventorySystem.BLL
             string xml = ConvertToXml(user);
             // The acting user's ID is sent with the XML so the data layer can attribute the
             // change.
-            bool result = DAUser.SaveUser(xml, CUserInfo.GUID);
-            return result;
+            return DAUser.SaveUser(xml, CUserInfo.GUID);
         }
 
         /// <summary>

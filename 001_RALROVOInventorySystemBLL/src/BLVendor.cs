@@ -90,17 +90,13 @@ namespace RALROVO.InventorySystem.BLL {
         /// <param name="vendor"></param>
         /// <returns></returns>
         public static bool SaveVendor (CVendor vendor) {
-            bool result = DAVendor.SaveVendor(vendor);
-            return result;
+            return DAVendor.SaveVendor(vendor);
         }
         #endregion       
 
         #region GetVendorsWithProducts Method
         public static DataSet GetVendorsWithProducts(string paramList = null) {
-
-            DataSet ds = DAVendor.GetVendorsWithProducts(paramList);
-
-            return ds;
+            return DAVendor.GetVendorsWithProducts(paramList);
         }
         #endregion
 
@@ -112,8 +108,7 @@ namespace RALROVO.InventorySystem.BLL {
         /// <param name="vendor"></param>
         /// <returns></returns>
         public static bool ActivateDeactivateVendor(CVendor vendor) {
-            bool result = DAVendor.ActivateDeactivateVendor(vendor);
-            return result;
+            return DAVendor.ActivateDeactivateVendor(vendor);
         }
         #endregion
 

@@ -19,9 +19,7 @@ namespace RALROVO.InventorySystem.DAL
             // lower-case form.
             string strConnString = GetConnectionString(connectionName.ToLower().Trim());
             
-            SqlDatabase d = new SqlDatabase(strConnString);
-
-            return d;
+            return new SqlDatabase(strConnString);
 
         }
 

@@ -154,8 +154,7 @@ namespace RALROVO.InventorySystem.DAL
             string storedProc = "sp_RegisterSale";
             // The sale is registered through one XML document, so all its lines go to the database
             // in a single call.
-            DataSet ds = database.ExecuteDataSet(storedProc, strXML);
-            return ds;
+            return database.ExecuteDataSet(storedProc, strXML);
         }
         #endregion
 
@@ -164,8 +163,7 @@ namespace RALROVO.InventorySystem.DAL
         {
             Database database = DAHelper.GetDbContext("RALROVOLocal");
             string storedProc = "sp_LoadCustomerInformation";
-            DataSet ds = database.ExecuteDataSet(storedProc, customerIDFort);
-            return ds;
+            return database.ExecuteDataSet(storedProc, customerIDFort);
         }
         #endregion
 
@@ -174,8 +172,7 @@ namespace RALROVO.InventorySystem.DAL
         {
             Database database = DAHelper.GetDbContext("RALROVOLocal");
             string storedProc = "sp_getMaxBillAndCustomerIDs";
-            DataSet ds = database.ExecuteDataSet(storedProc, userID);
-            return ds;
+            return database.ExecuteDataSet(storedProc, userID);
         }
         #endregion
 
