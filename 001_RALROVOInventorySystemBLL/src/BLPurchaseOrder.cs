@@ -34,7 +34,7 @@ namespace RALROVO.InventorySystem.BLL
                     string strGUID = Convert.ToString(dr["Guid"]);
                     // A null or empty column becomes Guid.Empty instead of throwing; a non-empty
                     // string that is not a valid Guid still throws FormatException.
-                    Guid guid = string.IsNullOrEmpty(strGUID) == false ? new Guid(Convert.ToString(dr["Guid"])) : Guid.Empty;
+                    Guid guid = string.IsNullOrEmpty(strGUID) == false ? new Guid(strGUID) : Guid.Empty;
                     bool isActive = Convert.ToBoolean(dr["IsActive"]);
                     bool isDeleted = Convert.ToBoolean(dr["IsDeleted"]);
 
@@ -275,7 +275,7 @@ namespace RALROVO.InventorySystem.BLL
             attribute_.Value = Convert.ToString(purchaseOrder.Freight);
             nodeDetail.Attributes.Append(attribute_);
             attribute_ = xmlDoc.CreateAttribute("ShipDate");
-            attribute_.Value = Convert.ToString(purchaseOrder.ShipDate.ToString("d", CultureInfo.InvariantCulture));
+            attribute_.Value = purchaseOrder.ShipDate.ToString("d", CultureInfo.InvariantCulture);
             nodeDetail.Attributes.Append(attribute_);
             attribute_ = xmlDoc.CreateAttribute("TaxDisplay");
             attribute_.Value = Convert.ToString(purchaseOrder.TaxDisplay);

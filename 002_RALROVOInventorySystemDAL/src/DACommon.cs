@@ -1099,7 +1099,7 @@ namespace RALROVO.InventorySystem.DAL
             // Each insert passes a single description string as the procedure's first positional
             // parameter. Any new key or duplicate handling is left to the procedure and returned
             // in its result set.
-            return db.ExecuteDataSet("sp_InsertCompanyBrands", CompanyBrandName); ;
+            return db.ExecuteDataSet("sp_InsertCompanyBrands", CompanyBrandName);
         }
         public static DataSet InsertGreenRainCode(string RainCodeDescription)
         {
@@ -1107,7 +1107,7 @@ namespace RALROVO.InventorySystem.DAL
 
             db = DAHelper.GetDbContext("RALROVOLocal");
 
-            return db.ExecuteDataSet("sp_InsertGreenRainCode", RainCodeDescription); ;
+            return db.ExecuteDataSet("sp_InsertGreenRainCode", RainCodeDescription);
         }
         public static DataSet InsertProductType(string ProductType)
         {
@@ -1115,7 +1115,7 @@ namespace RALROVO.InventorySystem.DAL
 
             db = DAHelper.GetDbContext("RALROVOLocal");
 
-            return db.ExecuteDataSet("sp_InsertProductType", ProductType); ;
+            return db.ExecuteDataSet("sp_InsertProductType", ProductType);
         }
         public static DataSet InsertCity(string cityDesc)
         {
@@ -1123,7 +1123,7 @@ namespace RALROVO.InventorySystem.DAL
 
             db = DAHelper.GetDbContext("RALROVOLocal");
 
-            return db.ExecuteDataSet("sp_InsertCity", cityDesc); ;
+            return db.ExecuteDataSet("sp_InsertCity", cityDesc);
         }
 
         public static DataSet InsertState(string stateDesc)
@@ -1132,7 +1132,7 @@ namespace RALROVO.InventorySystem.DAL
 
             db = DAHelper.GetDbContext("RALROVOLocal");
 
-            return db.ExecuteDataSet("sp_InsertState", stateDesc); ;
+            return db.ExecuteDataSet("sp_InsertState", stateDesc);
         }
         public static DataSet InsertCountry(string countryDesc)
         {
@@ -1140,7 +1140,7 @@ namespace RALROVO.InventorySystem.DAL
 
             db = DAHelper.GetDbContext("RALROVOLocal");
 
-            return db.ExecuteDataSet("sp_InsertCountry", countryDesc); ;
+            return db.ExecuteDataSet("sp_InsertCountry", countryDesc);
         }
         public static DataSet InsertProductGeneric(string GenericDescription)
         {
@@ -1148,19 +1148,15 @@ namespace RALROVO.InventorySystem.DAL
 
             db = DAHelper.GetDbContext("RALROVOLocal");
 
-            return db.ExecuteDataSet("sp_InsertProductGeneric", GenericDescription); ;
+            return db.ExecuteDataSet("sp_InsertProductGeneric", GenericDescription);
         }
-        /// <summary>
-        /// The SKU description is sent under the GenericDescription parameter name. Only its
-        /// position matters to the procedure.
-        /// </summary>
-        public static DataSet InsertSKU(string GenericDescription)
+        public static DataSet InsertSKU(string SKUName)
         {
             Database db;
 
             db = DAHelper.GetDbContext("RALROVOLocal");
 
-            return db.ExecuteDataSet("sp_InsertSKU", GenericDescription); ;
+            return db.ExecuteDataSet("sp_InsertSKU", SKUName);
         }
         /// <summary>
         /// Parameter order is product GUID, SKU GUID, barcode, and it must match
@@ -1173,7 +1169,7 @@ namespace RALROVO.InventorySystem.DAL
 
             db = DAHelper.GetDbContext("RALROVOLocal");
 
-            return db.ExecuteDataSet("sp_GetBarcodePrice", ProductGUID, SKUGUID, Barcode); ;
+            return db.ExecuteDataSet("sp_GetBarcodePrice", ProductGUID, SKUGUID, Barcode);
         }
         /// <summary>
         /// The backup runs on the server that hosts the local database. Location is therefore
@@ -1188,7 +1184,7 @@ namespace RALROVO.InventorySystem.DAL
 
             // A backup can take far longer than a normal query. The call blocks until the
             // procedure returns or the command times out.
-            return db.ExecuteDataSet("sp_BackupDatabase", DBName,Location); ;
+            return db.ExecuteDataSet("sp_BackupDatabase", DBName,Location);
         }
         /// <summary>
         /// There are five positional values in the order name, email, phone, feedback type GUID,
@@ -1215,7 +1211,7 @@ namespace RALROVO.InventorySystem.DAL
 
             db = DAHelper.GetDbContext("RALROVOLocal");
 
-            return db.ExecuteDataSet("sp_GetFeedbacktype"); ;
+            return db.ExecuteDataSet("sp_GetFeedbacktype");
         }
 
 

@@ -95,7 +95,7 @@ namespace RALROVO.InventorySystem.DAL
             catch (Exception)
             {
                 // On failure the out values keep what was set before the throw. If the error came
-                // after line 76, the GUID can already be filled in.
+                // after the GUID was read, the GUID can already be filled in.
                 docGuid = guid;
                 docNumber = documentNumber;
                 return false;

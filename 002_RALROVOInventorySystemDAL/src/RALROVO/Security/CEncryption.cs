@@ -30,8 +30,8 @@ namespace RALROVO.InventorySystem.Security
             using (Aes aes = Aes.Create())
             {
                 aes.Key = Key;
-                byte[] iv = data[..16];
-                return Encoding.UTF8.GetString(aes.DecryptCbc(data[16..], iv));
+                byte[] iv = data[..aes.IV.Length];
+                return Encoding.UTF8.GetString(aes.DecryptCbc(data[iv.Length..], iv));
             }
         }
     }
