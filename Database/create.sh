@@ -6,8 +6,7 @@ set -e
 cd "$(dirname "$0")"
 user="${RALROVO_DB_USER:-ralrovo}"
 password="${RALROVO_DB_PASSWORD:-ralrovo}"
-mysql_cmd=(mariadb)
-"${mysql_cmd[@]}" <<SQL
+mariadb <<SQL
 CREATE DATABASE IF NOT EXISTS ralrovo_local CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
 CREATE DATABASE IF NOT EXISTS ralrovo_live CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
 CREATE USER IF NOT EXISTS '$user'@'localhost' IDENTIFIED BY '$password';
@@ -18,9 +17,9 @@ GRANT FILE ON *.* TO '$user'@'localhost', '$user'@'%';
 FLUSH PRIVILEGES;
 SQL
 for db in ralrovo_local ralrovo_live; do
-    "${mysql_cmd[@]}" "$db" < Tables.sql
+    mariadb "$db" < Tables.sql
     for f in *.sql; do
-        [ "$f" = Tables.sql ] || "${mysql_cmd[@]}" "$db" < "$f"
+        [ "$f" = Tables.sql ] || mariadb "$db" < "$f"
     done
 done
 echo "ralrovo_local and ralrovo_live are ready."
